@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GALVETIX
+{
+	public class nsInAppItemManager : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+using System.IO;
+
+namespace GALVETIX{
+	public class nsScreenshot : nsMonoSingleton<nsScreenshot>{
+
+		public void TakeScreenshotWithSave(){ StartCoroutine(TakeScreenshotWithSaveCoroutine()); }
+	
+		private IEnumerator TakeScreenshotWithSaveCoroutine(){
+			yield return new WaitForEndOfFrame();
+		
+			int width = Screen.width;
+			int height = Screen.height;
+			Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
+			tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
+			tex.Apply();
+
+			byte[] screenshot = tex.EncodeToPNG();
+			string basicPath = null;
+						
+			if(Application.platform == RuntimePlatform.WindowsEditor){
+				basicPath = Application.persistentDataPath;
+			}else if(Application.platform == RuntimePlatform.Android){
+				basicPath = "/storage/sdcard0/Pictures";
+			}
+
+			string filePath = null;
+			
+			if(Directory.Exists(basicPath + "/bOingbOing").Equals(false)){
+				Directory.CreateDirectory(basicPath + "/bOingbOing");
+			}
+			
+			filePath = string.Format("{0}/bOingbOing/{1}.png", basicPath, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
+			
+			if(filePath != null){
+				Debug.Log(filePath);
+				File.WriteAllBytes(filePath, screenshot);
+			}
+		}
+	}
+}
