@@ -780,13 +780,13 @@ namespace GALVETIX
 		{
 			switch (_shopIdx)
 			{
-				// Shop indices 5-9 are jewel packs; any other index only refreshes the display and
+				// Shop indices 6-10 are jewel packs; any other index only refreshes the display and
 				// plays a sound.
-				case 5:		jewelCount += 10;		break;
-				case 6:		jewelCount += 20;		break;
-				case 7:		jewelCount += 50;		break;
-				case 8:		jewelCount += 100;		break;
-				case 9:		jewelCount += 500;		break;
+				case 6:		jewelCount += 10;		break;
+				case 7:		jewelCount += 20;		break;
+				case 8:		jewelCount += 50;		break;
+				case 9:		jewelCount += 100;		break;
+				case 10:	jewelCount += 500;		break;
 			}
 			
 			displayCount(kInfoBar.jewel, jewelCount);
@@ -825,7 +825,7 @@ namespace GALVETIX
 				goldCount -= kPrice.shop[0];
 				displayCount(kInfoBar.gold, goldCount);
 
-				// The normal box never gives S; its final fallback gives B rank.
+				// The normal box never gives S; its final fallback gives D rank.
 				if (_tmpRandom < kCollectionCut.a_Rank)
 					_tmpRank = kCollection.a_Rank;
 				else if (_tmpRandom < kCollectionCut.b_Rank)
@@ -833,7 +833,7 @@ namespace GALVETIX
 				else if (_tmpRandom < kCollectionCut.c_Rank)
 					_tmpRank = kCollection.c_Rank;
 				else
-					_tmpRank = kCollection.b_Rank;
+					_tmpRank = kCollection.d_Rank;
 			}
 			else
 			{

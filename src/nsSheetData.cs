@@ -425,4 +425,92 @@ namespace GALVETIX
             "방어력 2배"
         };
     }
+    /// <summary>
+    /// shop is indexed by kShop: row 0 costs gold, rows 6 to 10 are the money amounts of the
+    /// billing packs, the other rows cost jewels. wallEffect follows kWallEffects 0 to 7.
+    /// </summary>
+    public struct kPrice
+    {
+        public static readonly int typeEffect = 0;
+        public static readonly int typeShop = 1;
+        public static readonly int[] shop = new int[]
+        {
+            10000, 10,
+            3, 3, 3, 3,
+            1100, 2200, 5500, 11000, 55000,
+            30, 50, 100
+        };
+        public static readonly int[] wallEffect = new int[]
+        {
+            3, 3, 2, 4, 2, 4, 2, 4
+        };
+        /// <summary>
+        /// Jewels for ten repair kits.
+        /// </summary>
+        public static readonly int repair = 2;
+        public static readonly int hell = 3;
+    }
+    public struct kStringFormat
+    {
+        public static readonly string repairKitCount = "x {0}";
+        /// <summary>
+        /// Shown level, then the rank letter: "100E".
+        /// </summary>
+        public static readonly string unitMenuLv = "{0}{1}";
+        public static readonly string collecton = "{0}";
+        public static readonly string[] wallEffectComplete = new string[8]
+        {
+            "'무기 공격력 강화' 부적을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'무기 관통력 강화' 부적을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'골드를 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'더 많은 골드를 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'보석을 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'더 많은 보석을 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'수집품을 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'더 많은 수집품을 부르는 부적'을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초"
+        };
+        public static readonly string[] droneComplete = new string[4]
+        {
+            "'전술 드론'을 구매했습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'할로윈 드론'을 구매했습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'UFO 드론'을 구매했습니다.\n남은 시간: {0}시간 {1}분 {2}초",
+            "'용이다'를 구매했습니다.\n남은 시간: {0}시간 {1}분 {2}초"
+        };
+        /// <summary>
+        /// Pack size, jewels before, jewels after, jewels added.
+        /// </summary>
+        public static readonly string jewelComplete = "'보석 {0}개'를 구매했습니다.\n보석: {1} → {2} (+{3})";
+        /// <summary>
+        /// Jewels paid, gold before, gold after, gold added.
+        /// </summary>
+        public static readonly string exchangeComplete = "'보석 {0}개'를 골드로 교환했습니다.\n골드: {1} → {2} (+{3})";
+        public static readonly string notice = "{0}의 사용 시간이 끝났습니다.";
+        public static readonly string droneRemainTime = "{0:00}:{1:00}:{2:00}";
+        public static readonly string effectRemainTime = "{0:00}:{1:00}:{2:00}";
+    }
+    public struct kString
+    {
+        /// <summary>
+        /// Indexed by kRank: a to e, then "" for none.
+        /// </summary>
+        public static readonly string[] hellRank = new string[]
+        {
+            "A", "B", "C", "D", "E", ""
+        };
+    }
+    /// <summary>
+    /// Same order as kMsgBox.content_Buff.
+    /// </summary>
+    public struct kCollectionBuff
+    {
+        public static readonly int mining_001 = 0;
+        public static readonly int gold_001 = 1;
+        public static readonly int damage_001 = 2;
+        public static readonly int defence_001 = 3;
+        public static readonly int length = 4;
+    }
+    public struct kColor
+    {
+        public static readonly UnityEngine.Color gray = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 1.0f);
+    }
 }

@@ -8,6 +8,8 @@ namespace GALVETIX{
 		public static readonly Int32 sfx = 1;
 		public static readonly Int32 length = 2;
 	}
+
+	public enum nsKAudioType{ bgm, sfx }
 	
 	public class nsSound : nsMonoSingleton<nsSound>{
 		private nsResources iResources;

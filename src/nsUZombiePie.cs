@@ -268,7 +268,7 @@ namespace GALVETIX
 			if (bossTime)
 				return false;
 			attackIdx = 0;
-			if (GetFirstZombie().distance <= weapon.Range)
+			if (GetFirstZombie().Distance <= weapon.Range)
 			{
 				AttackZombieWithIdx( attackIdx, weapon.Atk );
 				while (attackIdx < weapon.MultipleShotCount)
