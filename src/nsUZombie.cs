@@ -29,10 +29,11 @@ namespace GALVETIX
 
 		private static readonly string dieCoroutine = "DieCoroutine";
 		/// <summary>
-		/// Starts beyond the screen's corners (960, 540), and stops just outside the weapons' ring
-		/// (weaponPos lies at about 256).
+		/// Starts beyond the screen's corners (960, 540), up to four seconds' walk further so they
+		/// don't come in step, and stops just outside the weapons' ring (weaponPos lies at about 256).
 		/// </summary>
 		private static readonly float startRadius = 1150.0f;
+		private static readonly float startSpread = 320.0f;
 		private static readonly float wallRadius = 280.0f;
 		private static readonly float walkSpeed = 80.0f;
 		private static readonly float attackInterval = 2.0f;
@@ -202,7 +203,7 @@ namespace GALVETIX
 			{
 				SetDirection( Quaternion.AngleAxis( Random.Range( kFloatArr.zombiePieAngle[group - 1], kFloatArr.zombiePieAngle[group] ), Vector3.back ).eulerAngles );
 			}
-			radius = startRadius;
+			radius = startRadius + Random.Range( 0.0f, startSpread );
 			UpdatePosition();
 		}
 
@@ -245,7 +246,7 @@ namespace GALVETIX
 		{
 			UpdateLook();
 			hp = MaxHp();
-			radius = startRadius;
+			radius = startRadius + Random.Range( 0.0f, startSpread );
 			UpdatePosition();
 			currentAction = kAction.Walk;
 		}

@@ -14,6 +14,7 @@ namespace GALVETIX.Tests
 	{
 		private static readonly string scratch = Path.Combine( Path.GetTempPath(), "galvetix-tests", "scratch-" + Environment.ProcessId );
 		private static readonly object saveLock = new object();
+		private static nsSaveLoad iXml;
 
 		private readonly Process process;
 		private readonly StringBuilder errors = new StringBuilder();
@@ -84,8 +85,15 @@ namespace GALVETIX.Tests
 
 		public void Dispose()
 		{
-			if (process.HasExited.Equals( false ))
-				DoUntilExit( "quit" );
+			try
+			{
+				process.StandardInput.WriteLine( "quit" );
+			}
+			catch (IOException)
+			{
+			}
+			process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
 			process.Dispose();
 		}
 
@@ -147,8 +155,9 @@ namespace GALVETIX.Tests
 		{
 			lock (saveLock)
 			{
+				nsSaveLoad iSaveLoad = SaveLoad();
 				File.Copy( Path.Combine( _saveFolder, "Data", kSave.path_Ver001 ), Path.Combine( scratch, "Data", kSave.path_Ver001 ), true );
-				return (nsSNewData)nsSingleton<nsSaveLoad>.Instance.Load( kSave.path_Ver001, typeof( nsSNewData ), true );
+				return (nsSNewData)iSaveLoad.Load( kSave.path_Ver001, typeof( nsSNewData ), true );
 			}
 		}
 
@@ -157,22 +166,30 @@ namespace GALVETIX.Tests
 			_fileName = _fileName ?? kSave.path_Ver001;
 			lock (saveLock)
 			{
-				nsSingleton<nsSaveLoad>.Instance.Save( _fileName, _data, _data.GetType(), true );
+				SaveLoad().Save( _fileName, _data, _data.GetType(), true );
 				Directory.CreateDirectory( Path.Combine( _saveFolder, "Data" ) );
 				File.Copy( Path.Combine( scratch, "Data", _fileName ), Path.Combine( _saveFolder, "Data", _fileName ), true );
 			}
 		}
 
 		/// <summary>
-		/// nsSaveLoad keeps the folder it is made with: a scratch folder, before any test runs.
+		/// nsSaveLoad keeps the folder it is made with: a scratch folder of this test process.
+		/// Called under saveLock.
 		/// </summary>
-		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void MakeSaveLoad()
+		static nsSaveLoad SaveLoad()
 		{
-			Directory.CreateDirectory( Path.Combine( scratch, "Data" ) );
-			Application.persistentDataPath = scratch;
-			nsSaveLoad iXml = nsSingleton<nsSaveLoad>.Instance;
-			Application.persistentDataPath = null;
+			if (iXml == null)
+			{
+				string previous = Application.persistentDataPath;
+				RuntimePlatform platform = Application.platform;
+				Directory.CreateDirectory( Path.Combine( scratch, "Data" ) );
+				Application.persistentDataPath = scratch;
+				Application.platform = RuntimePlatform.Android;
+				iXml = nsSingleton<nsSaveLoad>.Instance;
+				Application.persistentDataPath = previous;
+				Application.platform = platform;
+			}
+			return iXml;
 		}
 
 		/// <summary>
