@@ -7,6 +7,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using Xunit;
 
 namespace GALVETIX.Tests
 {
@@ -71,6 +72,21 @@ namespace GALVETIX.Tests
 		public string Tap(string _handle) { return Do( "tap " + _handle ); }
 		public string Key(string _key) { return Do( "key " + _key ); }
 		public string Wait(float _seconds) { return Do( "wait " + _seconds.ToString( CultureInfo.InvariantCulture ) ); }
+
+		/// <summary>
+		/// Lets time pass a second at a time until the screen shows what _until looks for.
+		/// </summary>
+		public string WaitFor(Func<string, bool> _until, int _seconds)
+		{
+			string screen = Show();
+			for (int i = 0; i < _seconds && _until( screen ).Equals( false ); ++i)
+			{
+				Wait( 1 );
+				screen = Show();
+			}
+			Assert.True( _until( screen ), screen );
+			return screen;
+		}
 
 		/// <summary>
 		/// Runs a command after which the game is expected to quit, and returns the rest it printed.
