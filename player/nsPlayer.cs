@@ -281,6 +281,7 @@ namespace GALVETIX
 					sb.Append( ", hp " ).Append( typeof( nsUZombiePie ).GetField( "pieHp", fieldFlags ).GetValue( pie.GetComponent<nsUZombiePie>() ) );
 				int coming = 0;
 				int atWall = 0;
+				int stopped = 0;
 				int gone = 0;
 				foreach (nsUZombie zombie in pie.GetComponentsInChildren<nsUZombie>())
 				{
@@ -288,10 +289,14 @@ namespace GALVETIX
 						++gone;
 					else if (zombie.CurrentAction.Equals( nsUZombie.kAction.Attack ))
 						++atWall;
-					else
+					else if (zombie.CurrentAction.Equals( nsUZombie.kAction.Walk ))
 						++coming;
+					else
+						++stopped;
 				}
 				sb.Append( ", zombies " ).Append( coming ).Append( " coming, " ).Append( atWall ).Append( " at the wall, " ).Append( gone ).Append( " away" );
+				if (stopped > 0)
+					sb.Append( ", " ).Append( stopped ).Append( " stopped" );
 				output.WriteLine( sb.ToString() );
 			}
 			Transform boss = iZombie.transform.Find( "Boss" );

@@ -28,24 +28,12 @@ namespace GALVETIX
 	}
 
 	/// <summary>
-	/// The current save, written by nsSaveLoad as encrypted XML.
+	/// The current save, written by nsSaveLoad as encrypted XML: the older save's fields and the
+	/// later parts'.
 	/// </summary>
-	public class nsSNewData
+	public class nsSNewData : nsSData
 	{
-		public int dataVersion;
-		public long gold;
-		public long jewel;
-		public long collection;
-		public long killCount;
-		public long[] collectionRankCounts;
-		public bool[][] collected;
 		public bool[] completeAchievements;
-		public int droneType;
-		public int droneRemainTime;
-		public int[] weaponLevel;
-		public int[][] weaponRankLevelCutline;
-		public int[] wallType;
-		public int[] wallRemainTime;
 		public bool hellMode;
 		public long hellKillCount;
 		public long hellScore;
