@@ -73,23 +73,6 @@ namespace UnityEngine
         static bool inStep;
         static bool inEndOfFrame;
 
-        // Scene root objects in creation order (no prefab templates, nothing destroyed).
-        public static IList<GameObject> Roots
-        {
-            get
-            {
-                List<GameObject> roots = new List<GameObject>();
-                foreach (GameObject go in objects)
-                {
-                    if (!go.destroyed && go.transformField.parentField == null)
-                    {
-                        roots.Add(go);
-                    }
-                }
-                return roots;
-            }
-        }
-
         // One frame of 0.02 s.
         public static void Step()
         {
