@@ -203,8 +203,7 @@ namespace GALVETIX
 			{
 				SetDirection( Quaternion.AngleAxis( Random.Range( kFloatArr.zombiePieAngle[group - 1], kFloatArr.zombiePieAngle[group] ), Vector3.back ).eulerAngles );
 			}
-			radius = startRadius + Random.Range( 0.0f, startSpread );
-			UpdatePosition();
+			StartOver();
 		}
 
 		public void ResetZombieHp()
@@ -216,6 +215,12 @@ namespace GALVETIX
 		{
 			tf.localEulerAngles = _direction;
 			outward = Quaternion.Euler( _direction ) * Vector3.up;
+		}
+
+		void StartOver()
+		{
+			radius = startRadius + Random.Range( 0.0f, startSpread );
+			UpdatePosition();
 		}
 
 		void UpdatePosition()
@@ -246,8 +251,7 @@ namespace GALVETIX
 		{
 			UpdateLook();
 			hp = MaxHp();
-			radius = startRadius + Random.Range( 0.0f, startSpread );
-			UpdatePosition();
+			StartOver();
 			currentAction = kAction.Walk;
 		}
 

@@ -283,7 +283,6 @@ namespace GALVETIX
 		{
 			Vector3 pos = boss.Position;
 			long gold = boss.Gold;
-			Destroy( boss.gameObject );
 			// Dropped while createdBoss still holds, so the kill it counts can't bring the next boss
 			// in among the returning zombies.
 			if (hellMode)
@@ -301,20 +300,21 @@ namespace GALVETIX
 				}
 				iItem.ZombieDied( pos, gold, jewelBonus, collectionBonus, true, GetAverageLevel() );
 			}
-			EndBoss();
+			RemoveBoss();
+			StartCoroutine( ReturnZombies() );
 			if (hellMode)
 				iSound.BgmPlay( kAudioClip.BGM_Hell );
 			else
 				iSound.BgmPlay( kAudioClip.BGM_Main );
 		}
 
-		void EndBoss()
+		void RemoveBoss()
 		{
+			Destroy( boss.gameObject );
 			createdBoss = false;
 			closeBossHpGauge();
 			for (int i = 0; i < pies.Length; ++i)
 				pies[i].BossTime = false;
-			StartCoroutine( ReturnZombies() );
 		}
 
 		IEnumerator WithdrawZombies()
@@ -360,12 +360,7 @@ namespace GALVETIX
 				++hellBossLevel;
 
 			pies[0].RespawnTime = true;
-			for (int count = 0; count < kInt.zombieLimitCount; ++count)
-			{
-				for (int i = 0; i < pies.Length; ++i)
-					pies[i].StartBossTime( count );
-				yield return iMain.Sync( withdrawDelay );
-			}
+			yield return StartCoroutine( WithdrawZombies() );
 			while (hellScene.Equals( false ))
 				yield return iMain.OnlyNull();
 			for (int i = 0; i < pies.Length; ++i)
@@ -376,13 +371,7 @@ namespace GALVETIX
 				yield return iMain.OnlyNull();
 
 			if (createdBoss)
-			{
-				Destroy( boss.gameObject );
-				createdBoss = false;
-				closeBossHpGauge();
-				for (int i = 0; i < pies.Length; ++i)
-					pies[i].BossTime = false;
-			}
+				RemoveBoss();
 			showHellScoreCallback();
 		}
 

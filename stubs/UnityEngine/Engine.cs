@@ -271,17 +271,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.enableCalled)
-                {
-                    b.enableCalled = false;
-                    Send(b, "OnDisable");
-                }
-                MonoBehaviour m = c as MonoBehaviour;
-                if (m != null)
-                {
-                    StopAll(m);
-                }
+                Disable(c);
             }
             foreach (Transform child in go.transformField.children.ToArray())
             {
@@ -289,6 +279,22 @@ namespace UnityEngine
                 {
                     Deactivate(child.go, wholeTree);
                 }
+            }
+        }
+
+        // OnDisable for an enabled behaviour, and its coroutines stop.
+        static void Disable(Component c)
+        {
+            Behaviour b = c as Behaviour;
+            if (b != null && b.enableCalled)
+            {
+                b.enableCalled = false;
+                Send(b, "OnDisable");
+            }
+            MonoBehaviour m = c as MonoBehaviour;
+            if (m != null)
+            {
+                StopAll(m);
             }
         }
 
@@ -381,17 +387,7 @@ namespace UnityEngine
             }
             else if (c != null)
             {
-                Behaviour b = c as Behaviour;
-                if (b != null && b.enableCalled)
-                {
-                    b.enableCalled = false;
-                    Send(b, "OnDisable");
-                }
-                MonoBehaviour m = c as MonoBehaviour;
-                if (m != null)
-                {
-                    StopAll(m);
-                }
+                Disable(c);
                 c.go.components.Remove(c);
                 c.destroyed = true;
             }
