@@ -853,14 +853,16 @@ namespace GALVETIX
 			_rank = _tmpRank;
 			_number = Random.Range(0, nsTextureManager.Instance.CollectionCountForRank(_tmpRank));
 
-			// A duplicate from a box gives nothing else back. It also skips the rank counts,
-			// achievements and save that MoveComplete does.
+			// A duplicate from a box gives nothing else back.
 			if (collected[_rank][_number].Equals(true))
 				iSound.SfxPlayOneShot(kAudioClip.SFX_Item_Drop);
 			else
 			{
 				collected[_rank][_number] = true;
+				collectionRankCounts[_rank]++;
 				displayCount(kInfoBar.collection, ++collectionCount);
+				UpdateCollectionAchievements(_rank);
+				SaveData();
 
 				iSound.SfxPlayOneShot(kAudioClip.SFX_Shop_RandomBox);
 			}

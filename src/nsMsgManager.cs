@@ -133,12 +133,8 @@ namespace GALVETIX {
 
 			activeMsgType = _msgType;
 
-			// Parameter and callback are kept only when a callback is passed, so an earlier pair
-			// stays until ApplyButtonDown clears it.
-			if(_applyCallback != null) {
-				applyParameter = _applyParameter;
-				applyCallback = _applyCallback;
-			}
+			applyParameter = _applyParameter;
+			applyCallback = _applyCallback;
 
 			title[activeMsgType].text = _title;
 			content[activeMsgType].text = _content;

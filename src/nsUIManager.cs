@@ -513,12 +513,14 @@ namespace GALVETIX
             while(true)
             {
                 // Escape handling lives in the autosave loop because it already runs every frame.
-                // Escape closes the topmost layer first (message box, then popups in this
+                // Escape closes the topmost layer first (message box, help, then popups in this
                 // priority); with nothing open it opens the menu.
                 if(Input.GetKeyDown(KeyCode.Escape))
                 {
                     if(iMsg.ActiveMsg)
                         iMsg.CancelButtonDown();
+                    else if(helpGo.activeSelf)
+                        CloseHelp();
                     else if(showWallEffectPopup)
                         CloseEffectPopup();
                     else if(showWeaponPopup)

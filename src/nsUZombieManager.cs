@@ -372,6 +372,9 @@ namespace GALVETIX
 
 			if (createdBoss)
 				RemoveBoss();
+			// The score box opens only when no other message is open.
+			while (nsMsgManager.Instance.ActiveMsg)
+				yield return iMain.OnlyNull();
 			showHellScoreCallback();
 		}
 

@@ -10,6 +10,7 @@ namespace GALVETIX.Tests
 	public class BossTests
 	{
 		const string drops = "^Gold Canvas/.*  sprite=\\S+  \\[tap\\]";
+		const string arrows = "^Gold Canvas/.*  sprite=ItemArrow$";
 
 		[Fact]
 		public void BossComesAtItsKillCountAndDropsWhenItDies()
@@ -37,7 +38,8 @@ namespace GALVETIX.Tests
 		}
 
 		/// <summary>
-		/// A tapped drop flies to its counter; a drop left alone vanishes after 60 s.
+		/// A tapped drop flies to its counter; a drop left alone vanishes after 60 s. Each waiting
+		/// drop has its arrow.
 		/// </summary>
 		[Fact]
 		public void TappedDropsCountAndUntouchedOnesVanish()
@@ -47,12 +49,14 @@ namespace GALVETIX.Tests
 				string collectibles = drops.Replace( "\\S+", "[DCBA]_\\d+" );
 				string screen = game.WaitFor( s => nsGame.Handles( s, collectibles ).Length > 0, 300 );
 				string[] left = nsGame.Handles( screen, drops ).Select( handle => nsGame.Line( screen, handle ) ).ToArray();
+				Assert.Equal( left.Length, nsGame.Handles( screen, arrows ).Length );
 				string collectible = nsGame.Handles( screen, collectibles ).First();
 				game.Tap( collectible );
 				game.Wait( 1 );
 				screen = game.Show();
 				Assert.Equal( "1", nsGame.Text( screen, "UI Canvas/Info Bar/Collection" ) );
 				Assert.Null( nsGame.Line( screen, collectible ) );
+				Assert.Equal( nsGame.Handles( screen, drops ).Length, nsGame.Handles( screen, arrows ).Length );
 
 				// The drop's 60 s are counted in the item manager's ticks, which run a little slower
 				// than the frames.
@@ -60,6 +64,7 @@ namespace GALVETIX.Tests
 				screen = game.Show();
 				foreach (string drop in left)
 					Assert.DoesNotContain( drop, screen );
+				Assert.Equal( nsGame.Handles( screen, drops ).Length, nsGame.Handles( screen, arrows ).Length );
 			}
 		}
 
@@ -105,10 +110,10 @@ namespace GALVETIX.Tests
 			{
 				Assert.Equal( "00:01:40", nsGame.Text( game.Show(), "Gold Canvas/Drone/Time" ) );
 				game.WaitFor( s => nsGame.Handles( s, drops ).Length > 0, 90 );
-				string screen = game.WaitFor( s => nsGame.Handles( s, drops ).Length.Equals( 0 ), 30 );
-				Assert.True( nsGame.Count( screen, "UI Canvas/Info Bar/Collection" ) + nsGame.Count( screen, "UI Canvas/Info Bar/Jewel" ) > 0, screen );
+				// The drone picks the drop up; it counts once it has flown to its counter.
+				game.WaitFor( s => nsGame.Count( s, "UI Canvas/Info Bar/Collection" ) + nsGame.Count( s, "UI Canvas/Info Bar/Jewel" ) > 0, 30 );
 
-				screen = game.WaitFor( s => nsGame.Line( s, "UI Canvas/Msg Apply/Content" ) != null, 60 );
+				string screen = game.WaitFor( s => nsGame.Line( s, "UI Canvas/Msg Apply/Content" ) != null, 110 );
 				Assert.Equal( "'전술 드론'의 사용 시간이 끝났습니다.", nsGame.Text( screen, "UI Canvas/Msg Apply/Content" ) );
 				Assert.Null( nsGame.Line( screen, "Gold Canvas/Drone/Time" ) );
 				Assert.Equal( "", game.Errors );

@@ -99,6 +99,29 @@ namespace GALVETIX.Tests
 			}
 		}
 
+		/// <summary>
+		/// A message open when the last wall falls holds the score back until it is closed.
+		/// </summary>
+		[Fact]
+		public void ScoreComesOnceTheMessageOpenAtTheLastFallIsClosed()
+		{
+			using (nsGame game = nsGame.Start( data =>
+			{
+				data.hellMode = true;
+				for (int i = 0; i < data.wallHp.Length; ++i)
+					data.wallHp[i] = 1;
+			} ))
+			{
+				game.Tap( "UI Canvas/Info Bar/Buff Mining" );
+				game.WaitFor( s => Regex.Matches( s, "Wall_10_HellDestroy" ).Count.Equals( 12 ), 120 );
+				game.Wait( 3 );
+				Assert.Null( nsGame.Line( game.Show(), "UI Canvas/Msg Hell Score/Score" ) );
+				game.Tap( "UI Canvas/Close Msg" );
+				game.Wait( 1 );
+				Assert.NotNull( nsGame.Line( game.Show(), "UI Canvas/Msg Hell Score/Score" ) );
+			}
+		}
+
 		[Fact]
 		public void SaveMadeInHellResumesInHellWhereWallsAreRepaired()
 		{

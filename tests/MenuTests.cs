@@ -71,8 +71,8 @@ namespace GALVETIX.Tests
 		}
 
 		/// <summary>
-		/// Escape closes the topmost layer: the message first, then the popup under it; with nothing
-		/// open it opens the menu.
+		/// Escape closes the topmost layer: the message first, then help or the popup under it; with
+		/// nothing open it opens the menu.
 		/// </summary>
 		[Fact]
 		public void EscapeClosesTheTopmostLayer()
@@ -97,6 +97,13 @@ namespace GALVETIX.Tests
 				Assert.NotNull( nsGame.Line( game.Show(), menu + "/Close" ) );
 				game.Key( "Escape" );
 				Assert.Null( nsGame.Line( game.Show(), menu + "/Close" ) );
+
+				game.Key( "Escape" );
+				game.Tap( menu + "/Help" );
+				game.Key( "Escape" );
+				screen = game.Show();
+				Assert.Null( nsGame.Line( screen, "UI Canvas/Help/Version" ) );
+				Assert.NotNull( nsGame.Line( screen, menu + "/Close" ) );
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -32,6 +33,25 @@ namespace GALVETIX.Tests
 				Assert.Matches( "sprite=[DCBA]_0", nsGame.Line( screen, "UI Canvas/Msg Collection/Icon" ) );
 				Assert.Equal( "0", nsGame.Text( screen, "UI Canvas/Info Bar/Gold" ) );
 				Assert.Equal( "1", nsGame.Text( screen, "UI Canvas/Info Bar/Collection" ) );
+				Assert.Equal( 1, nsGame.ReadSave( game.SaveFolder ).collectionRankCounts.Sum() );
+			}
+		}
+
+		/// <summary>
+		/// A cancelled purchase is not made by the OK of a later message.
+		/// </summary>
+		[Fact]
+		public void CancelledBoxIsNotBoughtByALaterOk()
+		{
+			using (nsGame game = OpenShop( data => data.gold = kPrice.shop[kShop.randomBox_N] ))
+			{
+				game.Tap( list + "/Buy" );
+				game.Tap( "UI Canvas/Msg Apply Cancel/Cancel" );
+				game.Tap( list + "#2/Buy" );
+				game.Tap( "UI Canvas/Msg Apply/Apply" );
+				string screen = game.Show();
+				Assert.Equal( kPrice.shop[kShop.randomBox_N], nsGame.Count( screen, "UI Canvas/Info Bar/Gold" ) );
+				Assert.Equal( "0", nsGame.Text( screen, "UI Canvas/Info Bar/Collection" ) );
 			}
 		}
 

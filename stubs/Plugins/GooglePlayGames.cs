@@ -1,6 +1,7 @@
-// Stand-in for the Google Play Games plug-in (GooglePlayGames.PlayGamesPlatform): sign-in always succeeds, scores and achievements are kept in memory, and the leaderboard/achievement screens become lines in StandIn.Received.
+// Stand-in for the Google Play Games plug-in (GooglePlayGames.PlayGamesPlatform): sign-in always succeeds, best scores and achievements are kept in PlayGames.txt under Application.persistentDataPath, and the leaderboard/achievement screens become lines in StandIn.Received.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -14,8 +15,38 @@ namespace GooglePlayGames
         readonly List<string> achievements = new List<string>();
         bool signedIn;
 
+        // One line a board ("board<TAB>best") or an achievement (its id alone).
         PlayGamesPlatform()
         {
+            if (!File.Exists(FilePath))
+            {
+                return;
+            }
+            foreach (string line in File.ReadAllLines(FilePath))
+            {
+                int tab = line.LastIndexOf('\t');
+                if (tab < 0)
+                {
+                    achievements.Add(line);
+                }
+                else
+                {
+                    boards.Add(line.Substring(0, tab));
+                    best[line.Substring(0, tab)] = long.Parse(line.Substring(tab + 1));
+                }
+            }
+        }
+
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayGames.txt");
+
+        void Save()
+        {
+            List<string> lines = new List<string>(achievements);
+            foreach (string board in boards)
+            {
+                lines.Add(board + "\t" + best[board]);
+            }
+            File.WriteAllLines(FilePath, lines);
         }
 
         public static bool DebugLogEnabled { get; set; }
@@ -50,10 +81,12 @@ namespace GooglePlayGames
             {
                 boards.Add(board);
                 best[board] = score;
+                Save();
             }
             else if (score > old)
             {
                 best[board] = score;
+                Save();
             }
             if (callback != null)
             {
@@ -66,6 +99,7 @@ namespace GooglePlayGames
             if (progress >= 100.0 && !achievements.Contains(achievementID))
             {
                 achievements.Add(achievementID);
+                Save();
             }
             if (callback != null)
             {
