@@ -138,17 +138,17 @@ struct CollectionInfo
 		"Rank B No.013 고양이 인형\n하얀색 고양이 인형.",
 		"Rank B No.014 종이배\n누군가가 흘러보낸 종이배.",
 		"Rank B No.015 지갑\n개이득.",
-		"Rank B No.015 화투\n비삼광은 2점이다.",
-		"Rank B No.016 종이비행기\n누군가가 날려보낸 종이비행기.",
-		"Rank B No.017 도장\n찍을 때는 신중해야 한다.",
-		"Rank B No.018 탁상시계\n시간을 알려주는 탁상시계.",
-		"Rank B No.019 USB\n이동식씨의 물건. 뭐가 들어있을까?.",
+		"Rank B No.016 화투\n비삼광은 2점이다.",
+		"Rank B No.017 종이비행기\n누군가가 날려보낸 종이비행기.",
+		"Rank B No.018 도장\n찍을 때는 신중해야 한다.",
+		"Rank B No.019 탁상시계\n시간을 알려주는 탁상시계.",
+		"Rank B No.020 USB\n이동식씨의 물건. 뭐가 들어있을까?.",
 
-		"Rank B No.020 만년필\n필기감이 좋은 만년필.",
-		"Rank B No.021 깃털\n깃털이 왜 있는 걸까?.",
-		"Rank B No.022 선글라스\n눈을 보호하는 안경이다.",
-		"Rank B No.023 생닭\n손질 되어있는 생닭.",
-		"Rank B No.024 돼지저금통\n아직 배가 비어있는 돼지저금통."
+		"Rank B No.021 만년필\n필기감이 좋은 만년필.",
+		"Rank B No.022 깃털\n깃털이 왜 있는 걸까?.",
+		"Rank B No.023 선글라스\n눈을 보호하는 안경이다.",
+		"Rank B No.024 생닭\n손질 되어있는 생닭.",
+		"Rank B No.025 돼지저금통\n아직 배가 비어있는 돼지저금통."
 	};
 
 	public static readonly string[] rankAInfo =

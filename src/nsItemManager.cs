@@ -180,7 +180,7 @@ namespace GALVETIX
 			drone = iUtility.InstantiateGetComponent<nsUItemDrone>("Prefabs/Item/Drone", _flyItemParent, "Drone");
 			drone.Init(_data);
 
-			StartCoroutine(this.ItemCoroutine());
+			StartCoroutine(this.itemCoroutine);
 		}
 
 		private void AddWaitingList(int _listCount)
@@ -365,9 +365,9 @@ namespace GALVETIX
 
 			// The boss spawner gets the count after the increment.
 			iZombie.CreateHellBoss(hellKillCount);
+			_startPos.z = kFloat.itemZPos;
 			AddFly(kItem.gold, _startPos, _gold);
 
-			_startPos.z = kFloat.itemZPos;
 			AddHellModeFieldDropItem(_startPos, _notBoss);
 		}
 
@@ -594,8 +594,6 @@ namespace GALVETIX
 		
 		public void StartFly()
 		{
-			// Stopping by name only works for a coroutine started by name; Init starts it by
-			// IEnumerator, so EndFly does not stop that one.
 			StartCoroutine(this.itemCoroutine);
 		}
 		
@@ -612,14 +610,13 @@ namespace GALVETIX
 			{
 				if (flyingItems.Count > 0)
 				{
-					_loop = 0;
+					_loop = flyingItems.Count;
 					
-					// The count is read on every pass, since Fly can trigger MoveComplete, which
-					// removes items from this list.
-					while (_loop < flyingItems.Count)
+					// Walked from the end, since Fly can trigger MoveComplete, which removes the
+					// item from this list; the items before it keep their places.
+					while (--_loop >= 0)
 					{
 						flyingItems[_loop].Fly();
-						++_loop;
 					}
 				}
 

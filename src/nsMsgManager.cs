@@ -197,11 +197,12 @@ namespace GALVETIX {
 			// Closes first so activeMsg is false again before the callback runs, letting the
 			// callback open another message.
 			CancelButtonDown();
-			iSound.SfxPlayOneShot(kAudioClip.SFX_Click);
 
 			if(applyCallback != null) {	// callback이 없다면 변경하지 않는다.
-				applyCallback(applyParameter);
+				// Cleared before the call, so a message that the callback opens keeps its own.
+				VoidParameterInt1 callback = applyCallback;
 				applyCallback = null;
+				callback(applyParameter);
 			}
 		}
 

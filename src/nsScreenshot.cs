@@ -17,11 +17,12 @@ namespace GALVETIX{
 			tex.Apply();
 
 			byte[] screenshot = tex.EncodeToPNG();
-			string basicPath = null;
+			Destroy(tex);
+			string basicPath = Application.persistentDataPath;
 						
 			if(Application.platform == RuntimePlatform.WindowsEditor){
 				basicPath = Application.persistentDataPath;
-			}else if(Application.platform == RuntimePlatform.Android){
+			}else if(Application.platform == RuntimePlatform.Android && Directory.Exists("/storage/sdcard0/Pictures")){
 				basicPath = "/storage/sdcard0/Pictures";
 			}
 

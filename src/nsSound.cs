@@ -28,7 +28,6 @@ namespace GALVETIX{
 		
 		public void AddSource(Int32 _count = 0, Single _volume = 1.0f){
 			_count += nsKAudioSourceIdx.length;
-			_volume = 1f;
 			
 			for(Int32 i=0; i<_count; i++){
 				source.Add(gameObject.AddComponent<AudioSource>());

@@ -1067,13 +1067,12 @@ namespace GALVETIX
         }
 
         /// <summary>
-        /// Hides the menu without clearing its flag; TopButtonShop and TopButtonCollection then
-        /// close it properly. In hell mode TopButtonShop returns early, leaving showMenuPopup true
-        /// while the menu is hidden.
+        /// Closes the menu here, flag included, since TopButtonShop returns early in hell mode;
+        /// MenuPopupCollection leaves that to TopButtonCollection.
         /// </summary>
         void MenuPopupShop()
         {
-            menuPopup.SetActive(false);
+            CloseMenuPopup();
             TopButtonShop();
         }
         void MenuPopupCollection()

@@ -79,7 +79,7 @@ namespace GALVETIX
 
                 posVec3.y -= deltaYPos;
             }
-            weaponIconArray[100].sprite = iTM.GetWeaponSprite(0);
+            weaponIconArray[_items - 1].sprite = iTM.GetWeaponSprite(0);
 
            // This is the scroll limit. Rows below it cannot be scrolled to the top.
            limitListYPos = rectTf.sizeDelta.y - 700;
@@ -119,7 +119,10 @@ namespace GALVETIX
             buyButtonTf.localPosition = buyButtonPos;
 
             price.text = _price;
-            backImgArray[_idx].sprite = selectedBack;
+            if (_idx < listitemCount)
+            {
+                backImgArray[_idx].sprite = selectedBack;
+            }
 
             beforeSelected = _idx;
 

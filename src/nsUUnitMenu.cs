@@ -35,8 +35,8 @@ namespace GALVETIX {
 		private Vector3 weaponLPos = new Vector3(197, 42, 0);
 		private Vector3 effectLPos = new Vector3(197, -42, 0);
 
-		private Vector3 repairLPos = new Vector3(-38, 0, 0);
-		private Vector3 repairRPos = new Vector3(38, 0, 0);
+		private Vector3 repairLPos = new Vector3(38, 0, 0);
+		private Vector3 repairRPos = new Vector3(-38, 0, 0);
 
 		void Awake ()
 		{

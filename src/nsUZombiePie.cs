@@ -193,12 +193,10 @@ namespace GALVETIX
 			// A dying zombie is moved back, so index 0 should be the nearest living target.
 			zombieList.Sort( delegate (nsUZombie p1, nsUZombie p2)
 			{
-				if (p1.CurrentAction.Equals( nsUZombie.kAction.Die ))
-					return 1;
-				if (p1.Distance < p2.Distance)
-					return -1;
-				else
-					return 1;
+				bool p1Dying = p1.CurrentAction.Equals( nsUZombie.kAction.Die );
+				if (p1Dying != p2.CurrentAction.Equals( nsUZombie.kAction.Die ))
+					return p1Dying ? 1 : -1;
+				return p1.Distance.CompareTo( p2.Distance );
 			}
 			); // 리스트 오름차순 정렬
 		}
@@ -271,7 +269,7 @@ namespace GALVETIX
 			if (GetFirstZombie().Distance <= weapon.Range)
 			{
 				AttackZombieWithIdx( attackIdx, weapon.Atk );
-				while (attackIdx < weapon.MultipleShotCount)
+				while (attackIdx < weapon.MultipleShotCount && attackIdx + 1 < zombieList.Count)
 				{
 					if (zombieList[++attackIdx].Distance <= weapon.Range)
 					{
@@ -447,6 +445,7 @@ namespace GALVETIX
 		}
 		public void InactiveHellMode()
 		{
+			hellMode = false;
 			pieHp = -1;
 			for (int i = 0; i < zombieList.Count; ++i)
 			{
@@ -454,14 +453,16 @@ namespace GALVETIX
 				zombieList[i].UpdateDirection();
 			}
 			UpdateActiveZombieCount();
-			StartCoroutine( AttackToZombie() );
+			// A wall still standing keeps the attack loop it has.
+			if (canAttack.Equals( false ))
+				StartCoroutine( AttackToZombie() );
 		}
 		public void HellModeDamaged(int _dmg)
 		{
 			// Damage arrives negative, for example kInt.zombieAtk at -45.
 			if (pieHp < 0 || hellMode.Equals( false ) || canAttack.Equals( false )) return;
 			pieHp += _dmg;
-			if (pieHp < 0)
+			if (pieHp <= 0)
 			{
 				// Held at 0 so a save keeps the wall destroyed; Init and ActiveHellMode treat 0 as
 				// destroyed.

@@ -142,7 +142,7 @@ namespace GALVETIX
             if (go != null)
             {
                 if (null == _name && _parent != null) { go.name = _parent.name + "_Child"; }
-                else                                  { go.name = _name; }
+                else if (null != _name)               { go.name = _name; }
 
                 // SetParent keeps the world position by default, so the prefab's own position is
                 // carried over in world space.
@@ -150,10 +150,9 @@ namespace GALVETIX
 
                 if (_tag  != null) { go.tag = _tag; }
 
-                // Unlike NewGameObject, a layer of 0 with no parent is written out as well, which
-                // overrides the prefab's own layer.
+                // As in NewGameObject, layer 0 keeps the prefab's own layer when there is no parent.
                 if (0 == _layer && _parent != null)  { go.layer = _parent.layer; }
-                else { go.layer = _layer; }
+                else if (_layer != 0) { go.layer = _layer; }
 
                 return go;
             }
@@ -183,7 +182,7 @@ namespace GALVETIX
             if (go != null)
             {
                 if (null == _name && _parent != null) { go.name = _parent.name + "_Child"; }
-                else { go.name = _name; }
+                else if (null != _name) { go.name = _name; }
 
                 // Parent first, then localPosition, so the given position is relative to the
                 // parent.
@@ -194,10 +193,9 @@ namespace GALVETIX
 
                 if (_tag != null)   { go.tag = _tag; }
 
-                // Layer 0 inherits the parent's layer; without a parent, layer 0 overwrites the
-                // layer of the source prefab.
+                // Layer 0 inherits the parent's layer; without a parent, the prefab keeps its own.
                 if (0 == _layer && _parent != null) { go.layer = _parent.layer; }
-                else { go.layer = _layer; }
+                else if (_layer != 0) { go.layer = _layer; }
 
                 return go;
             }
@@ -226,7 +224,7 @@ namespace GALVETIX
             if (go != null)
             {
                 if (null == _name && _parent != null) { go.name = _parent.name + "_Child"; }
-                else { go.name = _name; }
+                else if (null != _name) { go.name = _name; }
                 
                 // Assigning parent keeps the clone's world position, the same as SetParent with
                 // default arguments.
@@ -235,7 +233,7 @@ namespace GALVETIX
                 if (_tag != null)   { go.tag = _tag; }
 
                 if (0 == _layer && _parent != null) { go.layer = _parent.layer; }
-                else { go.layer = _layer; }
+                else if (_layer != 0) { go.layer = _layer; }
 
                 return go;
             }
@@ -265,7 +263,7 @@ namespace GALVETIX
             if (go != null)
             {
                 if (null == _name && _parent != null) { go.name = _parent.name + "_Child"; }
-                else { go.name = _name; }
+                else if (null != _name) { go.name = _name; }
                 
                 // Parented first so that localPosition below is measured in the parent's space.
                 if (_parent != null) { go.transform.parent = _parent.transform; }
@@ -275,7 +273,7 @@ namespace GALVETIX
                 if (_tag != null)   { go.tag = _tag; }
 
                 if (0 == _layer && _parent != null) { go.layer = _parent.layer; }
-                else { go.layer = _layer; }
+                else if (_layer != 0) { go.layer = _layer; }
 
                 return go;
             }

@@ -164,6 +164,26 @@ namespace GALVETIX.Tests
 			}
 			string[] files = Directory.GetFiles( Path.Combine( folder, "bOingbOing" ), "*.png" );
 			byte[] png = File.ReadAllBytes( Assert.Single( files ) );
+			File.Delete( files[0] );
+
+			// Elsewhere, and on an Android device without the card's Pictures folder, it goes to
+			// the app's own folder too.
+			foreach (RuntimePlatform other in new[] { RuntimePlatform.LinuxPlayer, RuntimePlatform.Android })
+			{
+				Application.platform = other;
+				Application.persistentDataPath = folder;
+				try
+				{
+					nsScreenshot.Instance.TakeScreenshotWithSave();
+					Frames( 1 );
+				}
+				finally
+				{
+					Application.platform = platform;
+					Application.persistentDataPath = persistent;
+				}
+				File.Delete( Assert.Single( Directory.GetFiles( Path.Combine( folder, "bOingbOing" ), "*.png" ) ) );
+			}
 			Assert.Equal( new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[0..4] );
 			// IHDR: width and height, big-endian.
 			Assert.Equal( 1920, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19] );
@@ -399,6 +419,15 @@ namespace GALVETIX.Tests
 			Assert.Equal( new Vector3( 0.0f, -50.0f, 0.0f ), copy.transform.localPosition );
 			Assert.NotNull( utility.InstantiateGetComponent<nsUBossHp>( gauge.gameObject, parent ) );
 			Assert.NotNull( utility.InstantiateAddComponent<nsUMsgBox>( "Prefabs/UI/Gauge", Vector3.zero, parent ) );
+
+			// With neither a name nor a parent, the clone keeps its own name and layer.
+			GameObject loose = utility.Instantiate( parent );
+			made.Add( loose );
+			Assert.Equal( "Parent(Clone)", loose.name );
+			Assert.Equal( 5, loose.layer );
+			loose = utility.Instantiate( "Prefabs/UI/Gauge" );
+			made.Add( loose );
+			Assert.Equal( "Boss Hp Gauge(Clone)", loose.name );
 
 			TextMesh mesh = Make( "Mesh", typeof( TextMesh ) ).GetComponent<TextMesh>();
 			utility.DefaultTextMesh( ref mesh, "hello", TextAnchor.MiddleCenter, TextAlignment.Center );

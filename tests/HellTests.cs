@@ -146,7 +146,10 @@ namespace GALVETIX.Tests
 				Assert.Equal( 100, Hp( screen, 1 ) );
 				Assert.Contains( "wall 2: lv 50, Wall_10_HellDestroy, hp 0,", screen );
 
-				// A wall that stands is repaired by 40% of its 500 hp; a fallen one opens no menu.
+				// A wall that stands is repaired by 40% of its 500 hp; a fallen one opens no menu. The
+				// menu's shop button, closed in hell, only closes the menu.
+				game.Tap( "UI Canvas/Menu Buttons/Menu" );
+				game.Tap( "UI Canvas/Menu Popup/Shop" );
 				game.Tap( unit );
 				game.Tap( "UI Canvas/Select Unit Menu/Repair" );
 				screen = game.Show();
