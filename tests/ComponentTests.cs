@@ -150,25 +150,9 @@ namespace GALVETIX.Tests
 			string folder = nsGame.NewSaveFolder();
 			RuntimePlatform platform = Application.platform;
 			string persistent = Application.persistentDataPath;
-			Application.platform = RuntimePlatform.WindowsEditor;
-			Application.persistentDataPath = folder;
-			try
-			{
-				nsScreenshot.Instance.TakeScreenshotWithSave();
-				Frames( 1 );
-			}
-			finally
-			{
-				Application.platform = platform;
-				Application.persistentDataPath = persistent;
-			}
-			string[] files = Directory.GetFiles( Path.Combine( folder, "bOingbOing" ), "*.png" );
-			byte[] png = File.ReadAllBytes( Assert.Single( files ) );
-			File.Delete( files[0] );
-
 			// Elsewhere, and on an Android device without the card's Pictures folder, it goes to
-			// the app's own folder too.
-			foreach (RuntimePlatform other in new[] { RuntimePlatform.LinuxPlayer, RuntimePlatform.Android })
+			// the app's own folder as in the editor.
+			foreach (RuntimePlatform other in new[] { RuntimePlatform.WindowsEditor, RuntimePlatform.LinuxPlayer, RuntimePlatform.Android })
 			{
 				Application.platform = other;
 				Application.persistentDataPath = folder;
@@ -182,12 +166,14 @@ namespace GALVETIX.Tests
 					Application.platform = platform;
 					Application.persistentDataPath = persistent;
 				}
-				File.Delete( Assert.Single( Directory.GetFiles( Path.Combine( folder, "bOingbOing" ), "*.png" ) ) );
+				string[] files = Directory.GetFiles( Path.Combine( folder, "bOingbOing" ), "*.png" );
+				byte[] png = File.ReadAllBytes( Assert.Single( files ) );
+				File.Delete( files[0] );
+				Assert.Equal( new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[0..4] );
+				// IHDR: width and height, big-endian.
+				Assert.Equal( 1920, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19] );
+				Assert.Equal( 1080, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23] );
 			}
-			Assert.Equal( new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png[0..4] );
-			// IHDR: width and height, big-endian.
-			Assert.Equal( 1920, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19] );
-			Assert.Equal( 1080, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23] );
 		}
 
 		[Fact]
