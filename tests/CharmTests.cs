@@ -3,7 +3,7 @@ using Xunit;
 namespace GALVETIX.Tests
 {
 	/// <summary>
-	/// Job 8: wall charms bought with jewels per wall.
+	/// Wall charms bought with jewels per wall.
 	/// </summary>
 	public class CharmTests
 	{

@@ -15,7 +15,7 @@ namespace GALVETIX.Tests
 	}
 
 	/// <summary>
-	/// Job 19: the components that nothing in src/ calls, each used as its caller would, on the
+	/// The components that nothing in src/ calls, each used as its caller would, on the
 	/// stand-in engine in this test process. Each test removes what it made.
 	/// </summary>
 	[Collection( "engine" )]

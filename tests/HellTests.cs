@@ -5,7 +5,7 @@ using Xunit;
 namespace GALVETIX.Tests
 {
 	/// <summary>
-	/// Job 14: hell mode, from the gate to the score and back.
+	/// Hell mode, from the gate to the score and back.
 	/// </summary>
 	public class HellTests
 	{

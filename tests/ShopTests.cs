@@ -6,7 +6,7 @@ using Xunit;
 namespace GALVETIX.Tests
 {
 	/// <summary>
-	/// Job 9: the shop's random boxes, drones, jewel packs and exchanges, and the rules they rest on.
+	/// The shop's random boxes, drones, jewel packs and exchanges, and the rules they rest on.
 	/// </summary>
 	public class ShopTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 namespace GALVETIX.Tests
 {
 	/// <summary>
-	/// Job 1: a new game, a restart, an old save.
+	/// A new game, a restart, an old save.
 	/// </summary>
 	public class StartTests
 	{
