@@ -82,13 +82,13 @@ namespace GALVETIX
             if (Application.platform.Equals(RuntimePlatform.Android)) { path = Application.persistentDataPath; }
             else { path = Application.dataPath; }
 
-            if (File.Exists(path + "/Data/zombieda001.xml"))
+            if (File.Exists(path + "/Data/" + kSave.path_Ver001))
             {
                 data = (nsSNewData)iXml.Load(kSave.path_Ver001, typeof(nsSNewData), true);
             }
             else
             {
-                if (File.Exists(path + "/Data/ZombieDA!.xml"))
+                if (File.Exists(path + "/Data/" + kSave.path_Ver000))
                 {
                     data = new nsSNewData((nsSData)iXml.Load(kSave.path_Ver000, typeof(nsSData), true));
                 }

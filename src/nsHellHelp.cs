@@ -146,7 +146,7 @@ namespace GALVETIX {
 		public void UpdateJewelCount(long _count) {
 			// Entry needs at least 3 jewels; for example 2 hides the enter button and 3 shows it.
 			// This changes visibility immediately, even when the current page is not page 2.
-			if(_count < 3) {
+			if(_count < kPrice.hell) {
 				if(notEnterMsgGo.activeSelf.Equals(false)) {
 					notEnterMsgGo.SetActive(true);
 				}

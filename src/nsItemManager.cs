@@ -136,9 +136,9 @@ namespace GALVETIX
 				_tmpTot += _diff2;
 				weaponUpgradePrice[_loop] = _tmpTot;
 			}
-			// Index 99 is set to zero after the loop, so this assumes WeaponCount is at least 100;
-			// a smaller count throws here.
-			weaponUpgradePrice[99] = 0;
+			// Index maxWeaponLv (99) is set to zero after the loop, so this assumes WeaponCount is at
+			// least 100; a smaller count throws here.
+			weaponUpgradePrice[kInt.maxWeaponLv] = 0;
 		}
 
 		public void Init(GameObject _flyItemParent, nsSNewData _data)
@@ -795,7 +795,7 @@ namespace GALVETIX
 		{
 			// Index 0 costs gold, other listed indices cost jewels, and any index out of range can
 			// never be paid.
-			if (_shopIdx.Equals(0))
+			if (_shopIdx.Equals(kShop.randomBox_N))
 				return goldCount < kPrice.shop[_shopIdx];
 			else if (_shopIdx < kPrice.shop.Length)
 				return jewelCount < kPrice.shop[_shopIdx];
@@ -814,12 +814,12 @@ namespace GALVETIX
 
 		public void PaymentRandomBox(bool _normal, ref int _rank, ref int _number)
 		{
-			int _tmpRandom = Random.Range(0, 10000);
+			int _tmpRandom = Random.Range(minRandom, maxCollectionRandom);
 			int _tmpRank = 0;
 
 			if (_normal.Equals(true))
 			{
-				goldCount -= kPrice.shop[0];
+				goldCount -= kPrice.shop[kShop.randomBox_N];
 				displayCount(kInfoBar.gold, goldCount);
 
 				// The normal box never gives S; its final fallback gives D rank.
@@ -834,7 +834,7 @@ namespace GALVETIX
 			}
 			else
 			{
-				jewelCount -= kPrice.shop[1];
+				jewelCount -= kPrice.shop[kShop.randomBox_P];
 				displayCount(kInfoBar.jewel, jewelCount);
 
 				if (_tmpRandom < kCollectionCut.s_Rank)

@@ -69,16 +69,16 @@ namespace GALVETIX {
 			cannotSelect = iUtil.Instantiate("Prefabs/UI/MessageBox/CloseMsgBox", _uiCanvas, "can't Select Field");
 			GameObject.Destroy(cannotSelect.GetComponent<nsUClickButton>());
 
-			msgBox[0] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxApply", _uiCanvas, "Msg Apply");
-			msgBox[1] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxApplyCancel", _uiCanvas, "Msg Apply Cancel");
-			msgBox[2] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxCollection", _uiCanvas, "Msg Collection");
-			msgBox[3] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxHellScore", _uiCanvas, "Msg Hell Score");
-			hellScore = msgBox[3].GetComponentsInChildren<Text>();
-			msgBox[4] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxBuff", _uiCanvas, "Msg Buff");
-			buffText = msgBox[4].GetComponentInChildren<Text>();
-			buffImg = msgBox[4].transform.GetChild(0).GetComponent<Image>();
+			msgBox[kMsgBox.apply] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxApply", _uiCanvas, "Msg Apply");
+			msgBox[kMsgBox.applyCancel] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxApplyCancel", _uiCanvas, "Msg Apply Cancel");
+			msgBox[kMsgBox.collection] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxCollection", _uiCanvas, "Msg Collection");
+			msgBox[kMsgBox.hellScore] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxHellScore", _uiCanvas, "Msg Hell Score");
+			hellScore = msgBox[kMsgBox.hellScore].GetComponentsInChildren<Text>();
+			msgBox[kMsgBox.buff] = iUtil.Instantiate("Prefabs/UI/MessageBox/MsgBoxBuff", _uiCanvas, "Msg Buff");
+			buffText = msgBox[kMsgBox.buff].GetComponentInChildren<Text>();
+			buffImg = msgBox[kMsgBox.buff].transform.GetChild(0).GetComponent<Image>();
 			// Only the buff box is hidden here; the others are hidden together at the end of Init.
-			msgBox[4].SetActive(false);
+			msgBox[kMsgBox.buff].SetActive(false);
 			
 			closeMsgbox = iUtil.Instantiate("Prefabs/UI/MessageBox/CloseMsgBox", _uiCanvas, "Close Msg");
 
@@ -116,10 +116,10 @@ namespace GALVETIX {
 			clickBtn.downCallBack = CancelButtonDown;
 
 			
-			msgBox[0].SetActive(false);
-			msgBox[1].SetActive(false);
-			msgBox[2].SetActive(false);
-			msgBox[3].SetActive(false);
+			msgBox[kMsgBox.apply].SetActive(false);
+			msgBox[kMsgBox.applyCancel].SetActive(false);
+			msgBox[kMsgBox.collection].SetActive(false);
+			msgBox[kMsgBox.hellScore].SetActive(false);
 			closeMsgbox.SetActive(false);
 			cannotSelect.SetActive(false);
 

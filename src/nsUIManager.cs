@@ -1204,9 +1204,9 @@ namespace GALVETIX
                 // Same h/m/s split as the wall effect message: 7384 seconds becomes 2, 3, 4.
                 iHour = Math.DivRem(remainTime, 3600, out iMinute);
                 iMinute = Math.DivRem(iMinute, 60, out remainTime);
-                // Drone shop indices start at 2, so subtracting 2 maps them onto the drone message
-                // table; BuyDrone and BuyDroneSuccess use the same offset.
-                combineText.AppendFormat(kStringFormat.droneComplete[_shopIdx-2], iHour, iMinute, remainTime);
+                // Drone shop indices start at drone_01 (2), so subtracting it maps them onto the drone
+                // message table; BuyDrone and BuyDroneSuccess use the same offset.
+                combineText.AppendFormat(kStringFormat.droneComplete[_shopIdx - kShop.drone_01], iHour, iMinute, remainTime);
 
                 iMsg.ShowMsg(kMsgBox.apply, kMsgBox.title_BuyComplete, combineText.ToString(), 0, null);
             }
@@ -1289,7 +1289,7 @@ namespace GALVETIX
 
             // Index 0 is treated as the gold-paid box, matching BuyRandomBox where randomBox_N
             // reports missing gold.
-            if(_itemIdx.Equals(0))
+            if(_itemIdx.Equals(kShop.randomBox_N))
                 iItem.PaymentRandomBox(true, ref iRank, ref iIdentity);
             else
                 iItem.PaymentRandomBox(false, ref iRank, ref iIdentity);
@@ -1314,8 +1314,8 @@ namespace GALVETIX
                 return;
             }
 
-            // Shop index minus 2 gives the drone type compared against DroneType.
-            int iIdx = _itemIdx - 2;
+            // Shop index minus drone_01 gives the drone type compared against DroneType.
+            int iIdx = _itemIdx - kShop.drone_01;
 
             if(iItem.DroneType.Equals(iIdx))
             {
@@ -1348,7 +1348,7 @@ namespace GALVETIX
 
         void BuyDroneSuccess(int _itemIdx)
         {
-            iItem.PaymentDrone(_itemIdx-2);
+            iItem.PaymentDrone(_itemIdx - kShop.drone_01);
             BuyComplete(_itemIdx);
         }
 

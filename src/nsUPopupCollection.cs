@@ -92,9 +92,9 @@ namespace GALVETIX
                     maskSize[loopCount].y += 152.5f;
 
                 spawnImage = iUtil.InstantiateGetComponent<Image>( prefabPath, spawnPos, gameObject );
-                // RankSelect uses the +6 sprite for rank buttons that are not selected. The
-                // unshifted sprite marks the selected rank.
-                spawnImage.sprite = iTex.GetUICollectionRank( loopCount + 6 );
+                // RankSelect uses the sprite one rank count (6) further for rank buttons that are not
+                // selected. The unshifted sprite marks the selected rank.
+                spawnImage.sprite = iTex.GetUICollectionRank( loopCount + kCollection.length );
 
                 uClickButton = spawnImage.GetComponent<nsUClickButton>();
                 uClickButton.Down = true;
@@ -204,7 +204,7 @@ namespace GALVETIX
                 else
                 {
                     rankImgArray[loopCount].sprite =
-                    iTex.GetUICollectionRank(loopCount + 6);
+                    iTex.GetUICollectionRank(loopCount + kCollection.length);
 
                 }
             }

@@ -95,24 +95,24 @@ namespace GALVETIX
 
             // These indices are fixed, so _items must be at least 14 or they throw. Row 0 is gold,
             // rows 1–5 are jewel, rows 6–10 are money and rows 11–13 are jewel again.
-            priceImgs[0].sprite = buyImgs[0];
+            priceImgs[kShop.randomBox_N].sprite = buyImgs[0];
 
-            priceImgs[1].sprite = buyImgs[1];
+            priceImgs[kShop.randomBox_P].sprite = buyImgs[1];
 
-            priceImgs[2].sprite = buyImgs[1];
-            priceImgs[3].sprite = buyImgs[1];
-            priceImgs[4].sprite = buyImgs[1];
-            priceImgs[5].sprite = buyImgs[1];
+            priceImgs[kShop.drone_01].sprite = buyImgs[1];
+            priceImgs[kShop.drone_02].sprite = buyImgs[1];
+            priceImgs[kShop.drone_03].sprite = buyImgs[1];
+            priceImgs[kShop.drone_04].sprite = buyImgs[1];
 
-            priceImgs[6].sprite = buyImgs[2];
-            priceImgs[7].sprite = buyImgs[2];
-            priceImgs[8].sprite = buyImgs[2];
-            priceImgs[9].sprite = buyImgs[2];
-            priceImgs[10].sprite = buyImgs[2];
+            priceImgs[kShop.jewel_10].sprite = buyImgs[2];
+            priceImgs[kShop.jewel_20].sprite = buyImgs[2];
+            priceImgs[kShop.jewel_50].sprite = buyImgs[2];
+            priceImgs[kShop.jewel_100].sprite = buyImgs[2];
+            priceImgs[kShop.jewel_500].sprite = buyImgs[2];
 
-            priceImgs[11].sprite = buyImgs[1];
-            priceImgs[12].sprite = buyImgs[1];
-            priceImgs[13].sprite = buyImgs[1];
+            priceImgs[kShop.exchange_1].sprite = buyImgs[1];
+            priceImgs[kShop.exchange_10].sprite = buyImgs[1];
+            priceImgs[kShop.exchange_50].sprite = buyImgs[1];
 
             // Only the drone_04 row's price button is hidden. Its description and icon stay
             // visible until ActiveHellDrone is called.
