@@ -5,7 +5,7 @@ namespace GALVETIX{
 	public class nsCommonIEumerator : nsMonoSingleton<nsCommonIEumerator>{
 		/* Inspector 확인용 */
 		public bool isPause = false;
-		private float f1 = 1.0f;
+		private float endTime = 1.0f;
 
 		public IEnumerator MoveTo(Transform _target, Vector3 _endPos, float _time){
 			float lvTime = 0.0f;
@@ -13,12 +13,12 @@ namespace GALVETIX{
 			Vector3 lvMovePos = Vector3.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
-			while(lvTime < f1){
+			while(lvTime < endTime){
 				while(isPause){ yield return new WaitForFixedUpdate(); }
 				
 				lvTime += lvDeltaTime;
 				
-				if(lvDeltaTime > f1){ lvDeltaTime = f1; }
+				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 
 				lvMovePos = Vector3.Lerp(lvStart, _endPos, lvTime);
 				
@@ -36,12 +36,12 @@ namespace GALVETIX{
 			Vector3 lvNewScale = Vector3.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
-			while(lvTime < f1){
+			while(lvTime < endTime){
 				while(isPause){ yield return new WaitForFixedUpdate(); }
 				
 				lvTime += lvDeltaTime;
 				
-				if(lvDeltaTime > f1){ lvDeltaTime = f1; }
+				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 				
 				lvNewScale = Vector3.Lerp(lvStart, _endScale, lvTime);
 				
@@ -63,12 +63,12 @@ namespace GALVETIX{
 			Vector4 lvMove = Vector4.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
-			while(lvTime < f1){
+			while(lvTime < endTime){
 				while(isPause){ yield return new WaitForFixedUpdate(); }
 				
 				lvTime += lvDeltaTime;
 				
-				if(lvDeltaTime > f1){ lvDeltaTime = f1; }
+				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 				
 				lvMove = Vector4.Lerp(lvStart, _endColor, lvTime);
 				

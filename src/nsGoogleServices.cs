@@ -45,11 +45,11 @@ namespace GALVETIX
 
 			public static readonly string A_500Kill = "ACHIEVEMENT_ID_500_KILL";
 			public static readonly string A_1000Kill = "ACHIEVEMENT_ID_1000_KILL";
-			public static readonly string A_5000kill = "ACHIEVEMENT_ID_5000_KILL";
-			public static readonly string A_10000kill = "ACHIEVEMENT_ID_10000_KILL";
-			public static readonly string A_20000kill = "ACHIEVEMENT_ID_20000_KILL";
-			public static readonly string A_30000kill = "ACHIEVEMENT_ID_30000_KILL";
-			public static readonly string A_40000kill = "ACHIEVEMENT_ID_40000_KILL";
+			public static readonly string A_5000Kill = "ACHIEVEMENT_ID_5000_KILL";
+			public static readonly string A_10000Kill = "ACHIEVEMENT_ID_10000_KILL";
+			public static readonly string A_20000Kill = "ACHIEVEMENT_ID_20000_KILL";
+			public static readonly string A_30000Kill = "ACHIEVEMENT_ID_30000_KILL";
+			public static readonly string A_40000Kill = "ACHIEVEMENT_ID_40000_KILL";
 
 			public static readonly string A_Lv20 = "ACHIEVEMENT_ID_LV20";
 			public static readonly string A_Lv40 = "ACHIEVEMENT_ID_LV40";
@@ -161,27 +161,27 @@ namespace GALVETIX
 
 			if( _totalKill >= 5000 )
 			{
-				LoginWithAchievement(false, true, IDs.A_5000kill);
+				LoginWithAchievement(false, true, IDs.A_5000Kill);
 			}
 
 			if( _totalKill >= 10000 )
 			{
-				LoginWithAchievement(false, true, IDs.A_10000kill);
+				LoginWithAchievement(false, true, IDs.A_10000Kill);
 			}
 
 			if( _totalKill >= 20000 )
 			{
-				LoginWithAchievement(false, true, IDs.A_20000kill);
+				LoginWithAchievement(false, true, IDs.A_20000Kill);
 			}
 
 			if( _totalKill >= 30000 )
 			{
-				LoginWithAchievement(false, true, IDs.A_30000kill);
+				LoginWithAchievement(false, true, IDs.A_30000Kill);
 			}
 
 			if( _totalKill >= 40000 )
 			{
-				LoginWithAchievement(false, true, IDs.A_40000kill);
+				LoginWithAchievement(false, true, IDs.A_40000Kill);
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace GALVETIX
 		/// </summary>
 		/// <param name="_sendAchievement">도전과제 전송 여부</param>
 		/// <param name="_id">도전과제 ID</param>
-		public void LoginWithAchievement( bool _showBoard = false, bool _sendAchievement = false, string _id = "" )
+		public void LoginWithAchievement( bool _showAchievements = false, bool _sendAchievement = false, string _id = "" )
 		{
 			if( Application.platform != RuntimePlatform.Android )
 				return;
@@ -240,7 +240,7 @@ namespace GALVETIX
 							PostAchievement( _id );
 						}
 						
-						if( _showBoard.Equals( true ) )
+						if( _showAchievements.Equals( true ) )
 						{
 							ShowAchievement();
 						}
@@ -259,7 +259,7 @@ namespace GALVETIX
 					PostAchievement( _id );
 				}
 				
-				if( _showBoard.Equals( true ) )
+				if( _showAchievements.Equals( true ) )
 				{
 					ShowAchievement();
 				}

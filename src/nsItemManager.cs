@@ -114,9 +114,9 @@ namespace GALVETIX
 
 			// Weapon upgrade price
 			weaponUpgradePrice = new int[nsTextureManager.Instance.WeaponCount];
-			int _diff1 = 100;
-			int _diff2 = 100;
-			int _tmpTot = 0;
+			int _stepIncrease = 100;
+			int _priceStep = 100;
+			int _price = 0;
 
 			for (int _loop = 0; _loop < weaponUpgradePrice.Length; ++_loop)
 			{
@@ -127,14 +127,14 @@ namespace GALVETIX
 					// total. Levels 0-4 cost 100, 200, 300, 400, 500; level 5 adds 200 for 700;
 					// level 10 adds 400 for 1900.
 					if ((_loop % 10).Equals(0))
-						_diff1 += 100;
+						_stepIncrease += 100;
 					
 					if ((_loop % 5).Equals(0))
-						_diff2 += _diff1;
+						_priceStep += _stepIncrease;
 				}
 
-				_tmpTot += _diff2;
-				weaponUpgradePrice[_loop] = _tmpTot;
+				_price += _priceStep;
+				weaponUpgradePrice[_loop] = _price;
 			}
 			// Index maxWeaponLv (99) is set to zero after the loop, so this assumes WeaponCount is at
 			// least 100; a smaller count throws here.
@@ -317,7 +317,7 @@ namespace GALVETIX
 			arrowPairItemIdx.Remove(_idx);
 		}
 
-		public void ZombieDied(Vector3 _startPos, long _gold, int _jewelBonusRatio, int _collectionBouns, bool _boss = false, int _averageLv = 0)
+		public void ZombieDied(Vector3 _startPos, long _gold, int _jewelBonusRatio, int _collectionBonus, bool _boss = false, int _averageLv = 0)
 		{
 			// Pre-increment at long.MaxValue wraps to long.MinValue before this compare, so the
 			// clamp only catches the exact MaxValue value.
@@ -349,12 +349,12 @@ namespace GALVETIX
 				}
 
 				// The bonus collectibles spawn near the last scattered drop position.
-				if (_collectionBouns > 0)
-					GenerateBonusCollectionDropItem(_startFlyPos, _collectionBouns, false);
+				if (_collectionBonus > 0)
+					GenerateBonusCollectionDropItem(_startFlyPos, _collectionBonus, false);
 			}
 			else
 			{
-				AddFieldDropItem(_startPos, _jewelBonusRatio, _collectionBouns);
+				AddFieldDropItem(_startPos, _jewelBonusRatio, _collectionBonus);
 			}
 		}
 
@@ -637,11 +637,11 @@ namespace GALVETIX
 		#endregion
 
 		#region Upgrade
-		public bool UpgradeWeapon(int _lv, int _ratio = 1)
+		public bool UpgradeWeapon(int _lv, int _nextRank = 1)
 		{
 			// The base price for the level times the rank's ratio; a level of 99 costs nothing
 			// because of the zero set in Awake.
-			upgradePrice = weaponUpgradePrice[_lv] * kInt.priceRatio[_ratio];
+			upgradePrice = weaponUpgradePrice[_lv] * kInt.priceRatio[_nextRank];
 
 			if (goldCount < upgradePrice)
 				return false;
@@ -761,7 +761,7 @@ namespace GALVETIX
 			iSound.SfxPlayOneShot(kAudioClip.SFX_Shop_Drone);
 		}
 
-		public void ExChangeJewelToGold(int _shopIdx)
+		public void ExchangeJewelToGold(int _shopIdx)
 		{
 			jewelCount -= kPrice.shop[_shopIdx];
 			// Shop indices are shifted by currectionExchangeIdx to index the exchange table.

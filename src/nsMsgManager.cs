@@ -159,7 +159,7 @@ namespace GALVETIX {
 			closeMsgbox.SetActive(true);
 		}
 
-		public void ShowHellScore(long _score, long _totalKillCount, long _bossKillCount, long _repairKitCount, VoidNoParameter _callback) {
+		public void ShowHellScore(long _score, long _totalKillCount, long _hellRank, long _repairKitCount, VoidNoParameter _callback) {
 			if(activeMsg) return;
 			activeMsg = true;
 
@@ -167,7 +167,7 @@ namespace GALVETIX {
 
 			hellScore[0].text = _score.ToString();
 			hellScore[1].text = _totalKillCount.ToString();
-			hellScore[2].text = _bossKillCount.ToString();
+			hellScore[2].text = _hellRank.ToString();
 			hellScore[3].text = _repairKitCount.ToString();
 
 			HellCallback = _callback;

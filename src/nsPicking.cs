@@ -124,25 +124,25 @@ namespace GALVETIX
 	    private GameObject CheckPicking() {
 		    // Cameras are sorted by ascending depth and walked from the end, so the topmost camera
 		    // whose viewport holds the cursor is tried first.
-		    Camera[] cam = Camera.allCameras;
+		    Camera[] cameras = Camera.allCameras;
 
 		    //높은 Depth순으로 정렬
-		    Array.Sort(cam,
+		    Array.Sort(cameras,
 		        delegate (Camera r1, Camera r2) {
 		            return r1.depth.CompareTo(r2.depth);
 		        }
 		    );
 		    
 		    //높은 Depth순가장 Viewport를 가진 카메라를 찾는다.
-		    for (int i = cam.Length - 1; i >= 0; i--) {
-		        Camera GUIcam = cam[i];
-		        Vector3 ViewportPosition = GUIcam.ScreenToViewportPoint(Input.mousePosition);
+		    for (int i = cameras.Length - 1; i >= 0; i--) {
+		        Camera cam = cameras[i];
+		        Vector3 viewportPos = cam.ScreenToViewportPoint(Input.mousePosition);
 
-		        if (ViewportPosition.x >= 0.0f && ViewportPosition.x <= 1.0f &&
-		            ViewportPosition.y >= 0.0f && ViewportPosition.y <= 1.0f) {
+		        if (viewportPos.x >= 0.0f && viewportPos.x <= 1.0f &&
+		            viewportPos.y >= 0.0f && viewportPos.y <= 1.0f) {
 		            // A 2D ray from the cursor's world point along +z; the first collider hit
 		            // wins.
-		            Vector3 wp = GUIcam.ScreenToWorldPoint(Input.mousePosition);
+		            Vector3 wp = cam.ScreenToWorldPoint(Input.mousePosition);
 
 		        	RaycastHit2D hit = Physics2D.Raycast (wp, Vector3.forward);
 		        	if (hit && hit.collider != null) {

@@ -177,26 +177,26 @@ namespace GALVETIX{
 			byte[] key = Encoding.UTF8.GetBytes("12345678901234567890123456789012");
 			byte[] toEncryptArray = Encoding.UTF8.GetBytes(toEncrypt);
 			
-			RijndaelManaged rDel = new RijndaelManaged();
-			rDel.Key = key;
-			rDel.Mode = CipherMode.ECB;
-			rDel.Padding = PaddingMode.PKCS7;
-			ICryptoTransform cTransform = rDel.CreateEncryptor();
+			RijndaelManaged rijndael = new RijndaelManaged();
+			rijndael.Key = key;
+			rijndael.Mode = CipherMode.ECB;
+			rijndael.Padding = PaddingMode.PKCS7;
+			ICryptoTransform cTransform = rijndael.CreateEncryptor();
 			byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
 			return Convert.ToBase64String(resultArray, 0, resultArray.Length);
 		}
 	  
 		public string DecryptData256(string toDecrypt){
 			byte[] key = Encoding.UTF8.GetBytes("12345678901234567890123456789012");
-			byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+			byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 			
-			RijndaelManaged rDel = new RijndaelManaged();
-			rDel.Key = key;
-			rDel.Mode = CipherMode.ECB;
-			rDel.Padding = PaddingMode.PKCS7;
+			RijndaelManaged rijndael = new RijndaelManaged();
+			rijndael.Key = key;
+			rijndael.Mode = CipherMode.ECB;
+			rijndael.Padding = PaddingMode.PKCS7;
 			
-			ICryptoTransform cTransform = rDel.CreateDecryptor();
-			byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+			ICryptoTransform cTransform = rijndael.CreateDecryptor();
+			byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 			return Encoding.UTF8.GetString(resultArray);
 		}
 		

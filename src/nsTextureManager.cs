@@ -29,7 +29,7 @@ namespace GALVETIX
         public int WeaponCount { get { return weaponTex.Length; } }
         public int WallCount { get { return wall.Length; } }
         public int WallIconCount { get { return wallIconSpr.Length; } }
-        public int CollectionCountForRank(int _class) { return collectionSpr[_class].Length; }
+        public int CollectionCountForRank(int _rank) { return collectionSpr[_rank].Length; }
         public int CollectionRankCount { get { return collectionSpr.Length; } }
         public int UIRankCount { get { return uiCollectionRankSpr.Length; } }
         public int ShopCount { get { return shopSpr.Length; } }
@@ -117,10 +117,10 @@ namespace GALVETIX
             return nullSprite;
         }
 
-        public Sprite GetCollection(int _class, int _idx)
+        public Sprite GetCollection(int _rank, int _idx)
         {
             // Checks the rank first, and then the index inside that rank.
-            if(_class < collectionSpr.Length && _idx < collectionSpr[_class].Length) { return collectionSpr[_class][_idx]; }
+            if(_rank < collectionSpr.Length && _idx < collectionSpr[_rank].Length) { return collectionSpr[_rank][_idx]; }
             return nullSprite;
         }
 

@@ -24,23 +24,23 @@ namespace GALVETIX
                 // Random.Range with ints excludes the upper bound, so the last material is never
                 // chosen here; it is also the one hell mode uses when there are exactly five.
                 int idx = Random.Range(0, bikines.Length - 1);
-                bool test = false;
+                bool unlocked = false;
                 // Outfits 1 to 3 are only used when A-rank collection items 7 to 9 are collected;
                 // otherwise the mesh keeps its current material.
                 if (idx.Equals(1))
                 {
-                    if (_data.collected[kCollection.a_Rank][7]) { test = true; }
+                    if (_data.collected[kCollection.a_Rank][7]) { unlocked = true; }
                 }
                 else if (idx.Equals(2))
                 {
-                    if (_data.collected[kCollection.a_Rank][8]) { test = true; }
+                    if (_data.collected[kCollection.a_Rank][8]) { unlocked = true; }
                 }
                 else if (idx.Equals(3))
                 {
-                    if (_data.collected[kCollection.a_Rank][9]) { test = true; }
+                    if (_data.collected[kCollection.a_Rank][9]) { unlocked = true; }
                 }
 
-                if (test) { mr.material = bikines[idx]; }
+                if (unlocked) { mr.material = bikines[idx]; }
                 // Remembered so that leaving hell mode puts back the outfit chosen at start.
                 usedMaterial = mr.material;
             }

@@ -12,7 +12,7 @@ namespace GALVETIX {
 		public void Awake() {
 			image = GetComponent<Image>();
 			// Starts hidden; Init shows it when a boss appears.
-			CloseGague();
+			CloseGauge();
 		}
 
 
@@ -25,12 +25,12 @@ namespace GALVETIX {
 			gameObject.SetActive(true);
 		}
 
-		public void Damage(int _ramainHp) {
+		public void Damage(int _remainHp) {
 			// maxHp is a float, so this divides as floats: 250 of 1000 gives 0.25.
-			image.fillAmount = _ramainHp / maxHp;
+			image.fillAmount = _remainHp / maxHp;
 		}
 
-		public void CloseGague() {
+		public void CloseGauge() {
 			gameObject.SetActive(false);
 		}
 	}

@@ -37,7 +37,7 @@ namespace GALVETIX
 			isDrag = true;
 
 			Vector3 beforeMousePosition = Input.mousePosition;
-			Vector3 TempMousePosition;
+			Vector3 currentMousePosition;
 
 			// Drags while the left button is down and keyCode is held, or with no key required
 			// when keyCode is None.
@@ -45,13 +45,13 @@ namespace GALVETIX
 			{
 				animationStart = false;
 
-				TempMousePosition = Input.mousePosition;
+				currentMousePosition = Input.mousePosition;
 
 				if (Input.mousePosition != beforeMousePosition)
 				{
 					// Moving the mouse up lowers the camera by the same pixel count, since world
 					// units are added as pixels here.
-					offset = beforeMousePosition.y - TempMousePosition.y;
+					offset = beforeMousePosition.y - currentMousePosition.y;
 					achivementCamera.transform.position = new Vector3(achivementCamera.transform.position.x, 
 						achivementCamera.transform.position.y + (offset), achivementCamera.transform.position.z);
 				}
@@ -60,7 +60,7 @@ namespace GALVETIX
 					offset = 0.0f;
 				}
 
-				beforeMousePosition = TempMousePosition;
+				beforeMousePosition = currentMousePosition;
 
 				yield return nsMonoSingleton<nsMain>.Instance.OnlyNull();
 			}
@@ -99,12 +99,12 @@ namespace GALVETIX
 		{
 			if (animationStart)
 			{
-				LerpTest();
+				SmoothToTarget();
 			}
 		}
 
 		//이 방식은 드래그가 완료되고 애니메이션동작시 드래그시작시간이 느릴경우 갑자기 이동하는 듯한 모션을 가진다.
-		void LerpTest ()
+		void SmoothToTarget ()
 		{
 			// Target is clamped to the same range as the drag and approached with SmoothDamp over
 			// about 0.5 s.

@@ -30,7 +30,7 @@ namespace GALVETIX
         GameObject closeHelpGo;
         GameObject hellKillCountGo;
         GameObject helpGo;
-        GameObject hellModeGo;
+        GameObject hellGateGo;
         GameObject[] backgroundGo;
         Camera mainCamera;
         RectTransform MiningTransform;
@@ -45,7 +45,7 @@ namespace GALVETIX
         Sprite[] soundSpr;
         Vector3 miningScaleDown = new Vector3(1.3f, 1.3f, 1.3f);
 
-        int selecteInfoIdx;
+        int selectedInfoIdx;
         int weaponLv = 0;
 		int soundOn = 0;
         long totalKill = 0;
@@ -97,9 +97,9 @@ namespace GALVETIX
 			iZombie.hellModeEndCallback = InactiveHellMode;
             iZombie.showHellScoreCallback = ShowHellScore;
             iZombie.updateBossHpGauge = iHpGauge.Damage;
-            iZombie.closeBossHpGauge = iHpGauge.CloseGague;
+            iZombie.closeBossHpGauge = iHpGauge.CloseGauge;
 
-            iHpGauge.CloseGague();
+            iHpGauge.CloseGauge();
 
             nsUClickButton iClick = null;
 
@@ -112,13 +112,13 @@ namespace GALVETIX
 
             nsItemManager.Instance.displayCount = UpdateInfoBar;
 
-            Transform iTempTrans = hellKillCountGo.transform.parent;
+            Transform iBuffParent = hellKillCountGo.transform.parent;
 
             buffs = new Image[kCollectionBuff.length];
-            buffs[kCollectionBuff.mining_001] = iTempTrans.GetChild(5).GetComponent<Image>();
-            buffs[kCollectionBuff.gold_001] = iTempTrans.GetChild(6).GetComponent<Image>();
-            buffs[kCollectionBuff.damage_001] = iTempTrans.GetChild(7).GetComponent<Image>();
-            buffs[kCollectionBuff.defence_001] = iTempTrans.GetChild(8).GetComponent<Image>();
+            buffs[kCollectionBuff.mining_001] = iBuffParent.GetChild(5).GetComponent<Image>();
+            buffs[kCollectionBuff.gold_001] = iBuffParent.GetChild(6).GetComponent<Image>();
+            buffs[kCollectionBuff.damage_001] = iBuffParent.GetChild(7).GetComponent<Image>();
+            buffs[kCollectionBuff.defence_001] = iBuffParent.GetChild(8).GetComponent<Image>();
 
             iClick = buffs[kCollectionBuff.mining_001].GetComponent<nsUClickButton>();
             iClick.Down = true;
@@ -155,16 +155,16 @@ namespace GALVETIX
             iPos.x = -960f;
 			unitParent[kParent.leftUnit] = iUtility.NewGameObject(iPos, _uiCanvas, "Left Unit Parent");
 
-            string iResoucePathL = "Prefabs/UI/Unit/UnitInfo_L";
-            string iResoucePathR = "Prefabs/UI/Unit/UnitInfo_R";
+            string iResourcePathL = "Prefabs/UI/Unit/UnitInfo_L";
+            string iResourcePathR = "Prefabs/UI/Unit/UnitInfo_R";
 
 			iPos.Set (0f, 0f, 0f);
 
-            int iChangedInfoIdx = 0;
+            int iLeftIdx = 0;
 
 			for (int i=0; i<6; ++i)
 			{
-                unitInfo[i] = iUtility.InstantiateGetComponent<nsUUnitInfo>(iResoucePathR, unitParent[kParent.rightUnit], null);
+                unitInfo[i] = iUtility.InstantiateGetComponent<nsUUnitInfo>(iResourcePathR, unitParent[kParent.rightUnit], null);
                 unitInfo[i].effectTimeOver = EffectTimeOver;
                 unitInfo[i].Init(i, _data);
                 unitInfo[i].UpdateWeaponImage(0);
@@ -177,27 +177,27 @@ namespace GALVETIX
                 iZombie.InitHpGaugeCallback(iClick.Parameter, unitInfo[i].Gauge);
 
                 // Left side fills from the end: row 0 pairs with slot 11, row 5 with slot 6.
-                iChangedInfoIdx = 11 - i;
-                unitInfo[iChangedInfoIdx] = iUtility.InstantiateGetComponent<nsUUnitInfo>(iResoucePathL, unitParent[kParent.leftUnit], null);
-                unitInfo[iChangedInfoIdx].effectTimeOver = EffectTimeOver;
-                unitInfo[iChangedInfoIdx].Init(iChangedInfoIdx, _data);
-                unitInfo[iChangedInfoIdx].UpdateWeaponImage(0);
+                iLeftIdx = 11 - i;
+                unitInfo[iLeftIdx] = iUtility.InstantiateGetComponent<nsUUnitInfo>(iResourcePathL, unitParent[kParent.leftUnit], null);
+                unitInfo[iLeftIdx].effectTimeOver = EffectTimeOver;
+                unitInfo[iLeftIdx].Init(iLeftIdx, _data);
+                unitInfo[iLeftIdx].UpdateWeaponImage(0);
 
-                iClick = unitInfo[iChangedInfoIdx].GetComponent<nsUClickButton>();
+                iClick = unitInfo[iLeftIdx].GetComponent<nsUClickButton>();
                 iClick.downParameterCallback = SelectUnit;
                 iClick.Down = true;
-                iClick.Parameter = iChangedInfoIdx+1;
+                iClick.Parameter = iLeftIdx+1;
 
-                iZombie.InitHpGaugeCallback(iClick.Parameter, unitInfo[iChangedInfoIdx].Gauge);
+                iZombie.InitHpGaugeCallback(iClick.Parameter, unitInfo[iLeftIdx].Gauge);
 
                 unitInfo[i].transform.localPosition = iPos;
-				unitInfo[iChangedInfoIdx].transform.localPosition = iPos;
+				unitInfo[iLeftIdx].transform.localPosition = iPos;
 
                 UpdateDisplayWeaponLevel(i+1);
-                UpdateDisplayWeaponLevel(iChangedInfoIdx+1);
+                UpdateDisplayWeaponLevel(iLeftIdx+1);
 
                 unitInfo[i].UpdateWeaponImage(_data.weaponLevel[i]);
-                unitInfo[iChangedInfoIdx].UpdateWeaponImage(_data.weaponLevel[iChangedInfoIdx]);
+                unitInfo[iLeftIdx].UpdateWeaponImage(_data.weaponLevel[iLeftIdx]);
 
 				// Each row sits 168 units below the previous one, both sides sharing the same
 				// local position.
@@ -215,7 +215,7 @@ namespace GALVETIX
             iClick = iUtility.InstantiateGetComponent<nsUClickButton>("Prefabs/UI/Hell/HellGate", _uiCanvas, "Hell Gate");
 			iClick.Click = true;
 			iClick.clickCallBack = ShowHellHelp;
-            hellModeGo = iClick.gameObject;
+            hellGateGo = iClick.gameObject;
 
             hellHelp = iUtility.InstantiateGetComponent<nsHellHelp>("Prefabs/UI/Hell/HellEnterHelp", _uiCanvas, "Hell Help");
             hellHelp.Init(BuyRepairKit, ActiveHellMode, ShowHellGate);
@@ -403,7 +403,7 @@ namespace GALVETIX
                     hellMode = true;
 
                     hellKillCountGo.SetActive(hellMode);
-                    hellModeGo.SetActive(false);
+                    hellGateGo.SetActive(false);
                     StartCoroutine(iZombie.ActiveHellMode(_data.hellKillCount));
                     ActiveHellScene();
                     UpdateInfoBar(kInfoBar.hellScore, _data.hellScore);
@@ -508,7 +508,7 @@ namespace GALVETIX
 
         IEnumerator SaveCoroutine()
         {
-            float iLvRemainSaveTime = 180f;
+            float iRemainSaveTime = 180f;
 
             while(true)
             {
@@ -539,14 +539,14 @@ namespace GALVETIX
 
                 // Autosave every 180 seconds of frame time; time does not count while the
                 // coroutine is paused or the object is inactive.
-                if(iLvRemainSaveTime > 0f)
+                if(iRemainSaveTime > 0f)
                 {
-                    iLvRemainSaveTime -= Time.deltaTime;
+                    iRemainSaveTime -= Time.deltaTime;
                 }
                 else
                 {
                     SaveData();
-                    iLvRemainSaveTime = 180f;
+                    iRemainSaveTime = 180f;
                 }
 
                 yield return null;
@@ -569,7 +569,7 @@ namespace GALVETIX
             ActiveBuffIcon(_data);
         }
 
-        public int CalculWeaponPirce(int _idx)
+        public int CalculWeaponPrice(int _idx)
 		{
 			// Price is the table price at the current level multiplied by the ratio for the rank
 			// the next level reaches.
@@ -584,14 +584,14 @@ namespace GALVETIX
 			// Keeps the selected unit while a weapon or wall effect popup still needs it.
 			if((showWeaponPopup || showWallEffectPopup).Equals(false))
 			{
-				selecteInfoIdx = 0;
+				selectedInfoIdx = 0;
 			}
 
             closeUnitMenuGO.SetActive(false);
 		}
 
         /// <summary>
-        /// Unit index is 1-based; 0 in selecteInfoIdx means nothing selected.
+        /// Unit index is 1-based; 0 in selectedInfoIdx means nothing selected.
         /// </summary>
         void SelectUnit(int _unitIdx)
         {
@@ -604,7 +604,7 @@ namespace GALVETIX
                 if(iZombie.CanRepairPie(_unitIdx))
                 {
                     iSound.SfxPlayOneShot(kAudioClip.SFX_Click);
-                    selecteInfoIdx = _unitIdx;
+                    selectedInfoIdx = _unitIdx;
 
                     closeUnitMenuGO.SetActive(true);
                     unitMenu.ShowMenu(--_unitIdx);
@@ -624,11 +624,11 @@ namespace GALVETIX
                 {
                     // While a detail popup is open, tapping another unit swaps the highlight and
                     // refreshes the popup instead of opening the menu.
-                    if(selecteInfoIdx != _unitIdx)
+                    if(selectedInfoIdx != _unitIdx)
                     {
-                        unitInfo[selecteInfoIdx-1].ChangeColor(false);
+                        unitInfo[selectedInfoIdx-1].ChangeColor(false);
 
-                        selecteInfoIdx = _unitIdx;
+                        selectedInfoIdx = _unitIdx;
 
                         if(showWeaponPopup)
                             ShowWeaponPopup();
@@ -641,18 +641,18 @@ namespace GALVETIX
                 }
 
 				// Tapping the selected unit again closes its menu.
-				if (selecteInfoIdx.Equals(_unitIdx)) {
-					selecteInfoIdx = 0;
+				if (selectedInfoIdx.Equals(_unitIdx)) {
+					selectedInfoIdx = 0;
 
 					CloseUnitMenu ();
 				} else {
-					selecteInfoIdx = _unitIdx;
-					weaponLv = iZombie.GetWeaponLevel(selecteInfoIdx);
+					selectedInfoIdx = _unitIdx;
+					weaponLv = iZombie.GetWeaponLevel(selectedInfoIdx);
 
                     closeUnitMenuGO.SetActive(true);
 
-					unitMenu.UpdateWeaponInfo (selecteInfoIdx, weaponLv, CalculWeaponPirce(selecteInfoIdx), iZombie.CanRankup(selecteInfoIdx));
-                    unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
+					unitMenu.UpdateWeaponInfo (selectedInfoIdx, weaponLv, CalculWeaponPrice(selectedInfoIdx), iZombie.CanRankup(selectedInfoIdx));
+                    unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
                     unitMenu.ShowMenu(--_unitIdx);
 				}
 			}
@@ -661,23 +661,23 @@ namespace GALVETIX
         void WeaponLevelUpForUnitMenu()
         {
             // Guards against a press with no unit selected.
-            if(selecteInfoIdx < 1)
+            if(selectedInfoIdx < 1)
                 return;
 
-            if(iZombie.CanWeaponLevelUp(selecteInfoIdx))
+            if(iZombie.CanWeaponLevelUp(selectedInfoIdx))
             {
-                if(iItem.UpgradeWeapon(iZombie.GetWeaponLevel(selecteInfoIdx), iZombie.GetWeaponNextLevelWeaponRank(selecteInfoIdx)))
+                if(iItem.UpgradeWeapon(iZombie.GetWeaponLevel(selectedInfoIdx), iZombie.GetWeaponNextLevelWeaponRank(selectedInfoIdx)))
                 {
-                    iZombie.WeaponLevelUp(selecteInfoIdx);
+                    iZombie.WeaponLevelUp(selectedInfoIdx);
 
                     UpdateUnitMenuDisplayInfo();
                 }
             }
-            else if(iZombie.CanRankup(selecteInfoIdx))
+            else if(iZombie.CanRankup(selectedInfoIdx))
             {
                 // Rank-up is offered only at the maximum level and after confirmation; the message
                 // parameter 0 tells WeaponRankUp to refresh the unit menu.
-                if(iZombie.GetWeaponLevel(selecteInfoIdx).Equals(kInt.maxWeaponLv))
+                if(iZombie.GetWeaponLevel(selectedInfoIdx).Equals(kInt.maxWeaponLv))
                 {
                     iMsg.ShowMsg(kMsgBox.applyCancel, kMsgBox.title_Notice, kMsgBox.content_CheckRankUp, 0, WeaponRankUp);
                 }
@@ -686,7 +686,7 @@ namespace GALVETIX
 
         void WeaponRankUp(int _type)
         {
-            iZombie.RankUp(selecteInfoIdx);
+            iZombie.RankUp(selectedInfoIdx);
 
             // 0 refreshes the unit menu, 1 the weapon popup, matching the values passed when
             // asking for confirmation.
@@ -702,13 +702,13 @@ namespace GALVETIX
 
         void UpdateUnitMenuDisplayInfo()
         {
-            UpdateDisplayWeaponLevel(selecteInfoIdx);
+            UpdateDisplayWeaponLevel(selectedInfoIdx);
 
-            weaponLv = iZombie.GetWeaponLevel(selecteInfoIdx);
+            weaponLv = iZombie.GetWeaponLevel(selectedInfoIdx);
 
-            unitInfo[selecteInfoIdx-1].UpdateWeaponImage(weaponLv);
-            unitMenu.UpdateWeaponInfo(selecteInfoIdx, weaponLv, CalculWeaponPirce(selecteInfoIdx), iZombie.CanRankup(selecteInfoIdx));
-            unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
+            unitInfo[selectedInfoIdx-1].UpdateWeaponImage(weaponLv);
+            unitMenu.UpdateWeaponInfo(selectedInfoIdx, weaponLv, CalculWeaponPrice(selectedInfoIdx), iZombie.CanRankup(selectedInfoIdx));
+            unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
             iSound.SfxPlayOneShot(kAudioClip.SFX_Weapon_Upgrade);
         }
 
@@ -721,11 +721,11 @@ namespace GALVETIX
 
 			showWeaponPopup = true;
 
-			weaponLv = iZombie.GetWeaponLevel(selecteInfoIdx);
+			weaponLv = iZombie.GetWeaponLevel(selectedInfoIdx);
 
-			weaponPopup.ShowPopup (weaponLv, CalculWeaponPirce(selecteInfoIdx).ToString(), iZombie.CanRankup(selecteInfoIdx));
-            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
-            unitInfo[selecteInfoIdx-1].ChangeColor(true);
+			weaponPopup.ShowPopup (weaponLv, CalculWeaponPrice(selectedInfoIdx).ToString(), iZombie.CanRankup(selectedInfoIdx));
+            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
+            unitInfo[selectedInfoIdx-1].ChangeColor(true);
 
 			CloseUnitMenu();
 		}
@@ -739,8 +739,8 @@ namespace GALVETIX
 
 			showWallEffectPopup = true;
 
-			effectPopup.ShowPopup (unitInfo[selecteInfoIdx-1].DurationEffectIdx);
-            unitInfo[selecteInfoIdx-1].ChangeColor(true);
+			effectPopup.ShowPopup (unitInfo[selectedInfoIdx-1].DurationEffectIdx);
+            unitInfo[selectedInfoIdx-1].ChangeColor(true);
 
 			CloseUnitMenu ();
 		}
@@ -751,7 +751,7 @@ namespace GALVETIX
             if(iItem.RepairKitCount < 1)
                 return;
 
-            if(iZombie.RepairPie(selecteInfoIdx))
+            if(iZombie.RepairPie(selectedInfoIdx))
             {
                 iItem.UseRepairKit();
                 iSound.SfxPlayOneShot(kAudioClip.SFX_Wall_Repair);
@@ -762,27 +762,27 @@ namespace GALVETIX
 		{
 			weaponPopup.ClosePopup();
 
-            if(selecteInfoIdx > 0)
-                unitInfo[selecteInfoIdx - 1].ChangeColor(false);
+            if(selectedInfoIdx > 0)
+                unitInfo[selectedInfoIdx - 1].ChangeColor(false);
 
-			selecteInfoIdx = 0;
+			selectedInfoIdx = 0;
 			showWeaponPopup = false;
 		}
 
         void UpgradeButtonDown()
 		{
-			if(iZombie.CanWeaponLevelUp(selecteInfoIdx))
+			if(iZombie.CanWeaponLevelUp(selectedInfoIdx))
             {
-                if(iItem.UpgradeWeapon(iZombie.GetWeaponLevel(selecteInfoIdx), iZombie.GetWeaponNextLevelWeaponRank(selecteInfoIdx)))
+                if(iItem.UpgradeWeapon(iZombie.GetWeaponLevel(selectedInfoIdx), iZombie.GetWeaponNextLevelWeaponRank(selectedInfoIdx)))
                 {
-                    iZombie.WeaponLevelUp(selecteInfoIdx);
+                    iZombie.WeaponLevelUp(selectedInfoIdx);
 
                     UpdateWeaponPopupDisplayInfo();
                 }
             }
-            else if(iZombie.CanRankup(selecteInfoIdx))
+            else if(iZombie.CanRankup(selectedInfoIdx))
             {
-                if(iZombie.GetWeaponLevel(selecteInfoIdx).Equals(kInt.maxWeaponLv))
+                if(iZombie.GetWeaponLevel(selectedInfoIdx).Equals(kInt.maxWeaponLv))
                 {
                     // Parameter 1 routes the confirmed rank-up back to the weapon popup refresh.
                     iMsg.ShowMsg(kMsgBox.applyCancel, kMsgBox.title_Notice, kMsgBox.content_CheckRankUp, 1, WeaponRankUp);
@@ -792,13 +792,13 @@ namespace GALVETIX
 
         void UpdateWeaponPopupDisplayInfo()
         {
-            UpdateDisplayWeaponLevel(selecteInfoIdx);
+            UpdateDisplayWeaponLevel(selectedInfoIdx);
 
-            weaponLv = iZombie.GetWeaponLevel(selecteInfoIdx);
+            weaponLv = iZombie.GetWeaponLevel(selectedInfoIdx);
 
-            unitInfo[selecteInfoIdx-1].UpdateWeaponImage(weaponLv);
-            weaponPopup.ShowPopup(weaponLv, CalculWeaponPirce(selecteInfoIdx).ToString(), iZombie.CanRankup(selecteInfoIdx));
-            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
+            unitInfo[selectedInfoIdx-1].UpdateWeaponImage(weaponLv);
+            weaponPopup.ShowPopup(weaponLv, CalculWeaponPrice(selectedInfoIdx).ToString(), iZombie.CanRankup(selectedInfoIdx));
+            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
             iSound.SfxPlayOneShot(kAudioClip.SFX_Weapon_Upgrade);
         }
 
@@ -806,10 +806,10 @@ namespace GALVETIX
 		{
 			effectPopup.ClosePopup ();
 
-            if(selecteInfoIdx > 0)
-                unitInfo[selecteInfoIdx - 1].ChangeColor(false);
+            if(selectedInfoIdx > 0)
+                unitInfo[selectedInfoIdx - 1].ChangeColor(false);
 
-			selecteInfoIdx = 0;
+			selectedInfoIdx = 0;
 			showWallEffectPopup = false;
 		}
 
@@ -825,9 +825,9 @@ namespace GALVETIX
 
             // Same effect as active: extending is allowed only while CanBuyEffect holds; a
             // different effect over a non-default one warns that it will be replaced.
-            if(unitInfo[selecteInfoIdx-1].DurationEffectIdx.Equals(_effectNumber))
+            if(unitInfo[selectedInfoIdx-1].DurationEffectIdx.Equals(_effectNumber))
             {
-                if(unitInfo[selecteInfoIdx-1].CanBuyEffect)
+                if(unitInfo[selectedInfoIdx-1].CanBuyEffect)
                 {                   
                     iMsg.ShowMsg(kMsgBox.applyCancel, kMsgBox.title_BuyCheck, 
                         kMsgBox.content_WallEffect[_effectNumber], _effectNumber, BuyEffectSuccess);  
@@ -839,7 +839,7 @@ namespace GALVETIX
             }
             else
             {
-                if(unitInfo[selecteInfoIdx-1].DurationEffectIdx.Equals(kWallEffects.defaultWall))
+                if(unitInfo[selectedInfoIdx-1].DurationEffectIdx.Equals(kWallEffects.defaultWall))
                 {
                     iMsg.ShowMsg(kMsgBox.applyCancel, kMsgBox.title_BuyCheck, 
                         kMsgBox.content_WallEffect[_effectNumber], _effectNumber, BuyEffectSuccess);
@@ -859,14 +859,14 @@ namespace GALVETIX
 
             iItem.PaymentWallEffect(_effectNumber);
 
-            unitInfo[selecteInfoIdx-1].ChangeWallEffect(_effectNumber, false);
-            iZombie.UpdateWallEffect(selecteInfoIdx, _effectNumber, false);
+            unitInfo[selectedInfoIdx-1].ChangeWallEffect(_effectNumber, false);
+            iZombie.UpdateWallEffect(selectedInfoIdx, _effectNumber, false);
 
 			effectPopup.UpdateWallEffect (_effectNumber);
 
             ClearCombineText();
 
-            int remainTime = unitInfo[selecteInfoIdx-1].RemainTime;
+            int remainTime = unitInfo[selectedInfoIdx-1].RemainTime;
             int iHour = 0;
             int iMinute = 0;
 
@@ -915,15 +915,15 @@ namespace GALVETIX
                 {
                     // Gold changes recolor the price of whichever weapon view is showing, the
                     // popup taking precedence over the menu.
-                    if(selecteInfoIdx > 0)
+                    if(selectedInfoIdx > 0)
                     {
                         if (showWeaponPopup)
                         {
-                            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
+                            weaponPopup.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
                         }
                         else
                         {
-                            unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selecteInfoIdx));
+                            unitMenu.UpdatePriceColor(iItem.GetColorCanPaymentWeapon(selectedInfoIdx));
                         }
                     }
 
@@ -1401,7 +1401,7 @@ namespace GALVETIX
 
         void ExchangeSuccess(int _itemIdx)
         {
-            iItem.ExChangeJewelToGold(_itemIdx);
+            iItem.ExchangeJewelToGold(_itemIdx);
             BuyComplete(_itemIdx);
         }
 
@@ -1418,7 +1418,7 @@ namespace GALVETIX
 
             showHellHelpPopup = false;
             hellKillCountGo.SetActive(hellMode);
-            hellModeGo.SetActive(false);
+            hellGateGo.SetActive(false);
 
             StartCoroutine(iZombie.ActiveHellMode(0L)); 
             StartCoroutine(ChangeScene(true));
@@ -1537,7 +1537,7 @@ namespace GALVETIX
             // zoom-back finishes, so the gate cannot be pressed mid-transition.
             if(_activeHell.Equals(false))
             {
-            	hellModeGo.SetActive (true);
+            	hellGateGo.SetActive (true);
             	iServices.LoginWithLeaderBoard(false, true);
             }
         }
@@ -1617,7 +1617,7 @@ namespace GALVETIX
             showHellHelpPopup = false;
 
             if(hellMode.Equals(false))
-                hellModeGo.SetActive(true);
+                hellGateGo.SetActive(true);
         }
 
         /// <summary>
@@ -1630,7 +1630,7 @@ namespace GALVETIX
 
         void CloseHellGate()
         {
-            hellModeGo.SetActive(false);
+            hellGateGo.SetActive(false);
         }
     }
 }

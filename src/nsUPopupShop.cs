@@ -42,7 +42,7 @@ namespace GALVETIX
             commentArray = new Text[_items];
             priceArray = new Text[_items];
 
-            Image[] effectImgs = new Image[_items];
+            Image[] iconImgs = new Image[_items];
             Image[] priceImgs = new Image[_items];
 
             Vector3 posVec3 = new Vector3(0, -50, 0);
@@ -66,10 +66,10 @@ namespace GALVETIX
 
                 childTf = backImgArray[loopCount].transform;
 
-                effectImgs[loopCount] =
+                iconImgs[loopCount] =
                     childTf.GetChild(0).GetComponent<Image>();
 
-                effectImgs[loopCount].sprite = iTM.GetShop( loopCount );
+                iconImgs[loopCount].sprite = iTM.GetShop( loopCount );
 
                 commentArray[loopCount] =
                     childTf.GetChild(1).GetComponent<Text>();

@@ -18,7 +18,7 @@ namespace GALVETIX
         /// <summary>
         /// This is the bound for the selection index and for the locked and unlocked tint loops.
         /// </summary>
-        int listitemCount;            // 리스트에 채운 무기 수
+        int listItemCount;            // 리스트에 채운 무기 수
         int beforeSelected;           // 지난번에 선택한 항목
         float limitListYPos;          // 스크롤 제한용 변수
 
@@ -48,7 +48,7 @@ namespace GALVETIX
             weaponIconArray = new Image[_items];
             commentArray = new Text[_items];
 
-            listitemCount = _items;
+            listItemCount = _items;
 
             Vector3 posVec3 = new Vector3(0, -50, 0);
             string path = "Prefabs/UI/Popup/PopupItem_Weapon";
@@ -109,7 +109,7 @@ namespace GALVETIX
         private void UpdateBuyButton(int _idx, string _price, bool _canRankUp)
         {
             // beforeSelected starts at 0, so the first call clears row 0.
-            if (beforeSelected < listitemCount)
+            if (beforeSelected < listItemCount)
             {
                 backImgArray[beforeSelected].sprite = notSelectedBack;
             }
@@ -119,7 +119,7 @@ namespace GALVETIX
             buyButtonTf.localPosition = buyButtonPos;
 
             price.text = _price;
-            if (_idx < listitemCount)
+            if (_idx < listItemCount)
             {
                 backImgArray[_idx].sprite = selectedBack;
             }
@@ -181,9 +181,9 @@ namespace GALVETIX
             // 인덱스 넣은 값이 0부터 시작이라서 1을 더한다. 겜블은 현재값, 컴뱃은 그다음 무기
             UpdateBuyButton(++_idx, _price, _canRankUp);
 
-            // The incremented index can reach listitemCount. Stepping back keeps the scroll and
+            // The incremented index can reach listItemCount. Stepping back keeps the scroll and
             // tint loops inside the list.
-            if (_idx >= listitemCount)
+            if (_idx >= listItemCount)
                 _idx--;
 
             UpdateListPosition(_idx);
@@ -196,7 +196,7 @@ namespace GALVETIX
                 weaponIconArray[itemIdx].color = Color.white;
 
             // 잠금은 회색으로 만듬
-            for (; itemIdx < listitemCount; itemIdx++)
+            for (; itemIdx < listItemCount; itemIdx++)
                 weaponIconArray[itemIdx].color = kColor.gray;
 
             gameObject.SetActive(true);

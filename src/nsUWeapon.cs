@@ -17,7 +17,7 @@ namespace GALVETIX
         public int Atk { get { return atk; } }
         public int MultipleShotCount { get { return multipleShotCount; } }
         public float FiringRate { get { return firingRate; } }
-        public float ReloadTime { get { return coolingTime; } }
+        public float ReloadTime { get { return reloadTime; } }
         public float Range { get { return range; } }
         /// <summary>
         /// Indexed by the current rank, so kFloatArr.weaponeRank needs one entry for every kRank
@@ -43,7 +43,7 @@ namespace GALVETIX
         float range = 200;              // 사정거리
         float firingDurationTime;       // 연사 지속 시간
         float firingRemainingTime;      // 연사 남은 시간
-        float coolingTime;              // 장전 시간
+        float reloadTime;               // 장전 시간
         float firingRate;               // 연사속도
 
         int weaponFrame;
@@ -98,13 +98,13 @@ namespace GALVETIX
 
             // Same test for the following level, for showing the rank the next level-up would
             // give.
-            int tLv = level + 1;
+            int nextLv = level + 1;
             nextWeaponRank = kRank.none;
-            if (tLv <= weaponRankLevelCutline[kRank.a]) { nextWeaponRank = kRank.a; }
-            if (tLv <= weaponRankLevelCutline[kRank.b]) { nextWeaponRank = kRank.b; }
-            if (tLv <= weaponRankLevelCutline[kRank.c]) { nextWeaponRank = kRank.c; }
-            if (tLv <= weaponRankLevelCutline[kRank.d]) { nextWeaponRank = kRank.d; }
-            if (tLv <= weaponRankLevelCutline[kRank.e]) { nextWeaponRank = kRank.e; }
+            if (nextLv <= weaponRankLevelCutline[kRank.a]) { nextWeaponRank = kRank.a; }
+            if (nextLv <= weaponRankLevelCutline[kRank.b]) { nextWeaponRank = kRank.b; }
+            if (nextLv <= weaponRankLevelCutline[kRank.c]) { nextWeaponRank = kRank.c; }
+            if (nextLv <= weaponRankLevelCutline[kRank.d]) { nextWeaponRank = kRank.d; }
+            if (nextLv <= weaponRankLevelCutline[kRank.e]) { nextWeaponRank = kRank.e; }
         }
 
         /// <summary>
@@ -164,20 +164,20 @@ namespace GALVETIX
             CalculAtk();
 
             // 기본공격 다연발 횟수
-            if (level < 50) { multipleShotCount = 0; firingDurationTime = 10; firingRemainingTime = firingDurationTime; coolingTime = 2.0f; }
-            else { multipleShotCount = 0; firingDurationTime = 13; firingRemainingTime = firingDurationTime; coolingTime = 3.0f; }
+            if (level < 50) { multipleShotCount = 0; firingDurationTime = 10; firingRemainingTime = firingDurationTime; reloadTime = 2.0f; }
+            else { multipleShotCount = 0; firingDurationTime = 13; firingRemainingTime = firingDurationTime; reloadTime = 3.0f; }
 
             // The position inside each block of five levels unlocks the perks below one by one.
-            int tLv = level % 5;
+            int lvInBlock = level % 5;
 
             // 1. 장전속도
-            if (tLv > 0) { coolingTime *= 0.5f; }
+            if (lvInBlock > 0) { reloadTime *= 0.5f; }
 
             // 2. 연사모드
-            if (tLv > 1) { firingDurationTime *= 1.3f; firingRemainingTime = firingDurationTime; }
+            if (lvInBlock > 1) { firingDurationTime *= 1.3f; firingRemainingTime = firingDurationTime; }
 
             // 3. 관통탄
-            if (tLv > 3) { multipleShotCount -= 1; }
+            if (lvInBlock > 3) { multipleShotCount -= 1; }
 
             // Slows by 0.04375 per step; for example level 12 gives (int)(2.4 + 0.4) = 2, so 1 -
             // 0.0875 = 0.9125.
@@ -210,7 +210,7 @@ namespace GALVETIX
         /// 무기 레벨 올리기
         /// </summary>
         /// <returns></returns>
-        public bool LevelUP()
+        public bool LevelUp()
         {
             // At the cap the level stays unchanged and the stats are not recalculated.
             if (++level > kInt.maxWeaponLv)

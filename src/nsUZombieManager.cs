@@ -102,7 +102,7 @@ namespace GALVETIX
 			nsUZombiePie pie = pies[_idx - 1];
 			pie.InitHpGauge = _gauge.Init;
 			pie.UpdateHpGauge = _gauge.Damage;
-			pie.CloseHpGauge = _gauge.CloseGague;
+			pie.CloseHpGauge = _gauge.CloseGauge;
 		}
 
 		#region Wall

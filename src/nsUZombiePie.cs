@@ -295,7 +295,7 @@ namespace GALVETIX
 		}
 		public bool WeaponLevelUp()
 		{
-			if (weapon.LevelUP())
+			if (weapon.LevelUp())
 			{
 				if (wallType.Equals( kWallEffects.wall001 ))
 				{
