@@ -25,15 +25,15 @@ namespace GALVETIX
             Camera[] cameras = Camera.allCameras;
 
             //16:9 비율
-            float width = ((float)Screen.width / 16.0f);
+            float width = Screen.width / 16.0f;
             // Screen size in 16:9 units; for 2560x1080, width 160 and height 120, so the screen is
             // wider than 16:9.
-            float height = ((float)Screen.height / 9.0f);
+            float height = Screen.height / 9.0f;
 
             if(width > height)    //출력화면의 가로가 9(세로)보다 더 큰경우.
             {
                 //기본 배경 Scissor 설정
-                float scissorWidth = (float)(width - height) * 0.5f;
+                float scissorWidth = (width - height) * 0.5f;
                 // Bar width as a viewport fraction per side: (160-120)*0.5/160 = 0.125, leaving
                 // the middle 75%.
                 scissorWidth /= width;
@@ -60,7 +60,7 @@ namespace GALVETIX
             else if(width < height)   //출력화면의 가로가 9(세로)보다 더 작은경우
             {
                 //기본 배경 Scissor 설정
-                float scissorHeight = (float)(height - width) * 0.5f;
+                float scissorHeight = (height - width) * 0.5f;
                 // For 1080x2340, width 67.5 and height 260, giving about 0.37 of the height per
                 // bar top and bottom.
                 scissorHeight /= height;

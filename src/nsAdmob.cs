@@ -9,7 +9,7 @@ namespace GALVETIX{
 		public bool IsLoaded { get{ return interAd.IsLoaded(); }}
 
 		public void InitAd(bool _runAndroid){
-			if(_runAndroid == true){
+			if(_runAndroid){
 				interAd = new InterstitialAd("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
 				request = new AdRequest.Builder().Build();
 			}

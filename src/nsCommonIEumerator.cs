@@ -10,7 +10,6 @@ namespace GALVETIX{
 		public IEnumerator MoveTo(Transform _target, Vector3 _endPos, float _time){
 			float lvTime = 0.0f;
 			Vector3 lvStart = _target.localPosition;
-			Vector3 lvMovePos = Vector3.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
 			while(lvTime < endTime){
@@ -20,9 +19,7 @@ namespace GALVETIX{
 				
 				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 
-				lvMovePos = Vector3.Lerp(lvStart, _endPos, lvTime);
-				
-				_target.localPosition = lvMovePos;
+				_target.localPosition = Vector3.Lerp(lvStart, _endPos, lvTime);
 
 				yield return new WaitForFixedUpdate();
 			}
@@ -33,7 +30,6 @@ namespace GALVETIX{
 		public IEnumerator ScaleTo(Transform _target, Vector3 _endScale, float _time, bool _afterInactive = false){
 			float lvTime = 0.0f;
 			Vector3 lvStart = _target.localScale;
-			Vector3 lvNewScale = Vector3.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
 			while(lvTime < endTime){
@@ -43,9 +39,7 @@ namespace GALVETIX{
 				
 				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 				
-				lvNewScale = Vector3.Lerp(lvStart, _endScale, lvTime);
-				
-				_target.localScale = lvNewScale;
+				_target.localScale = Vector3.Lerp(lvStart, _endScale, lvTime);
 				
 				yield return new WaitForFixedUpdate();
 			}
@@ -60,7 +54,6 @@ namespace GALVETIX{
 		public IEnumerator AlphaTo(SpriteRenderer _target, Vector4 _endColor, float _time){
 			float lvTime = 0.0f;
 			Vector4 lvStart = _target.color;
-			Vector4 lvMove = Vector4.zero;
 			float lvDeltaTime = Time.fixedDeltaTime / _time;
 			
 			while(lvTime < endTime){
@@ -70,9 +63,7 @@ namespace GALVETIX{
 				
 				if(lvDeltaTime > endTime){ lvDeltaTime = endTime; }
 				
-				lvMove = Vector4.Lerp(lvStart, _endColor, lvTime);
-				
-				_target.color = lvMove;
+				_target.color = Vector4.Lerp(lvStart, _endColor, lvTime);
 				
 				yield return new WaitForFixedUpdate();
 			}

@@ -277,7 +277,7 @@ namespace GALVETIX
 				{
 					// Exact equality with the rank's texture count, so the rank achievement fires
 					// as its last item is collected.
-					if (collectionRankCounts[_rank].Equals((long)iTex.CollectionCountForRank(_rank)))
+					if (collectionRankCounts[_rank] == iTex.CollectionCountForRank(_rank))
 						nsGoogleServices.Instance.OnAchievementWithRank((nsGoogleServices.kRank)_rank);
 				}
 			}

@@ -6,9 +6,6 @@ namespace GALVETIX{
 	public class nsResources : nsSingleton<nsResources>{
 		private List<ieSLoadInfo> loadInfoList = new List<ieSLoadInfo>();
 		
-		public nsResources(){
-		}
-
 		~nsResources(){
 			loadInfoList.Clear();
 			loadInfoList.TrimExcess();
@@ -46,11 +43,7 @@ namespace GALVETIX{
 		public GameObject Instantiate(GameObject _go){ if(_go != null){ return UnityEngine.Object.Instantiate(_go); } return null; }
 
 		public bool Exists(string _filePath){
-			UnityEngine.Object lvObj = AddLoadInfo(_filePath);
-			
-			if(lvObj != null){ return true; }
-			
-			return false;
+			return AddLoadInfo(_filePath) != null;
 		}
 
 		private struct ieSLoadInfo{

@@ -17,7 +17,7 @@ namespace GALVETIX{
 			cryptoProvider.Key = Encoding.ASCII.GetBytes(SECRET_KEY);
 			cryptoProvider.IV = Encoding.ASCII.GetBytes(SECRET_KEY);
 			
-			if(Application.platform.Equals(RuntimePlatform.Android) == true){
+			if(Application.platform == RuntimePlatform.Android){
 							
 				/* Android 리드/라이트 가능경로 */
 				path = Application.persistentDataPath;			//Android
@@ -59,16 +59,14 @@ namespace GALVETIX{
 		private String UTF8ByteArrayToString(Byte[] characters)  
 		{        
 			UTF8Encoding encoding = new UTF8Encoding(); 
-			String constructedString = encoding.GetString(characters);
-			return (constructedString); 
+			return encoding.GetString(characters);
 		}
 		
 		//** String to Byte~!
 		private Byte[] StringToUTF8ByteArray(String pXmlString)  
 		{
 			UTF8Encoding encoding = new UTF8Encoding();
-			Byte[] byteArray = encoding.GetBytes(pXmlString);
-			return byteArray; 
+			return encoding.GetBytes(pXmlString);
 		}
 	
 		//** Object~! To XML
@@ -98,11 +96,8 @@ namespace GALVETIX{
 		private void CreateXML(string _fileName, string _data){
 			StringBuilder sb = new StringBuilder(path);
 			sb.Append("/Data/"); sb.Append(_fileName);
-			StreamWriter sw;
 			FileInfo info = new FileInfo(sb.ToString());
-			
-			if (!info.Exists) { sw = info.CreateText(); }
-			else { sw = info.CreateText(); }
+			StreamWriter sw = info.CreateText();
 			
 			sw.Write(_data);
 			sw.Close();

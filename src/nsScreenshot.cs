@@ -20,24 +20,18 @@ namespace GALVETIX{
 			Destroy(tex);
 			string basicPath = Application.persistentDataPath;
 						
-			if(Application.platform == RuntimePlatform.WindowsEditor){
-				basicPath = Application.persistentDataPath;
-			}else if(Application.platform == RuntimePlatform.Android && Directory.Exists("/storage/sdcard0/Pictures")){
+			if(Application.platform == RuntimePlatform.Android && Directory.Exists("/storage/sdcard0/Pictures")){
 				basicPath = "/storage/sdcard0/Pictures";
 			}
 
-			string filePath = null;
-			
 			if(Directory.Exists(basicPath + "/bOingbOing").Equals(false)){
 				Directory.CreateDirectory(basicPath + "/bOingbOing");
 			}
 			
-			filePath = string.Format("{0}/bOingbOing/{1}.png", basicPath, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
+			string filePath = string.Format("{0}/bOingbOing/{1}.png", basicPath, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
 			
-			if(filePath != null){
-				Debug.Log(filePath);
-				File.WriteAllBytes(filePath, screenshot);
-			}
+			Debug.Log(filePath);
+			File.WriteAllBytes(filePath, screenshot);
 		}
 	}
 }

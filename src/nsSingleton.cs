@@ -16,9 +16,5 @@ namespace GALVETIX{
 				return _instance;
 			}
 		}
-		
-		public nsSingleton(){
-			
-		}
 	}
 }

@@ -11,11 +11,6 @@ namespace GALVETIX
         MeshRenderer mr;
         Material usedMaterial;
 
-        public nsUBikiniManager()
-        {
-
-        }
-
         public void Init(nsSNewData _data)
         {
             mr = base.GetComponent<MeshRenderer>();

@@ -40,7 +40,7 @@ namespace GALVETIX
         {
             while (true)
             {
-                if (true == mr.enabled)
+                if (mr.enabled)
                 {
                     yield return iMain.Sync(time);
                     mr.enabled = false;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace GALVETIX{
 	public class nsUMsgBox : MonoBehaviour{		
-		private GALVETIX.nsUClickButton closeButton;
+		private nsUClickButton closeButton;
 		private Text content, title;
 
 		public void InitMsgBox(VoidNoParameter _closeCallback = null){

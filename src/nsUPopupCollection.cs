@@ -60,8 +60,7 @@ namespace GALVETIX
             int spawnCount = iTex.CollectionCountForRank( kCollection.d_Rank );
 
             // 수집 배열 로드
-            var itemManager = nsItemManager.Instance;
-            collected = itemManager.Collected;
+            collected = nsItemManager.Instance.Collected;
 
             GameObject maskObject = rectTransform.gameObject;
 
@@ -210,10 +209,8 @@ namespace GALVETIX
             }
 
             // 랭크별 가지고 있는 탐식도감 갯수
-            int spawnCount = 0;
-            spawnCount = collected[displayRankIdx].Length;
+            int spawnCount = collected[displayRankIdx].Length;
 
-            loopCount = 0;
             for (loopCount = 0; loopCount < spawnCount; loopCount++)
             {
                 imgArray[loopCount].sprite =
@@ -228,7 +225,7 @@ namespace GALVETIX
                     imgArray[loopCount].color = notCollectedColor;
                     clickArray[loopCount].Click = false;
                 }
-                if (false == imgArray[loopCount].gameObject.activeSelf)
+                if (!imgArray[loopCount].gameObject.activeSelf)
                 {
                     imgArray[loopCount].gameObject.SetActive( true );
                 }

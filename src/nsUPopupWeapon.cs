@@ -131,7 +131,7 @@ namespace GALVETIX
             if (_idx <= kInt.maxWeaponLv)
             {
                 // 구입 버튼 보이도록
-                if (false == buyButtonTf.gameObject.activeSelf)
+                if (!buyButtonTf.gameObject.activeSelf)
                     buyButtonTf.gameObject.SetActive(true);
             }
             // 만수인 경우
@@ -140,7 +140,7 @@ namespace GALVETIX
                 if (_canRankUp)
                 {
                     // 구입 버튼 보이도록
-                    if (false == buyButtonTf.gameObject.activeSelf)
+                    if (!buyButtonTf.gameObject.activeSelf)
                         buyButtonTf.gameObject.SetActive(true);
                 }
                 else

@@ -110,7 +110,6 @@ namespace GALVETIX
                     else
                     {
                         remainTime = kInt.addTime;
-                        // 本来はデフォルト設定はあり得ないので推測で書いています
                         if (durationEffectIdx.Equals(kWallEffects.defaultWall)) { StartCoroutine(TimeCheck()); }
                         durationEffectIdx = _wallEffectIdx;
                         wallIcon.gameObject.SetActive(true);

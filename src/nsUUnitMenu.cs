@@ -139,13 +139,13 @@ namespace GALVETIX {
 		public void ActiveHellMode (bool _active)
 		{
 			if(_active) {
-				upgradeGo.gameObject.SetActive (false);
+				upgradeGo.SetActive (false);
 				weaponTransform.gameObject.SetActive (false);
 				effectTransform.gameObject.SetActive (false);
 				repairTransform.gameObject.SetActive (true);
 
 			} else {
-				upgradeGo.gameObject.SetActive (true);
+				upgradeGo.SetActive (true);
 				weaponTransform.gameObject.SetActive (true);
 				effectTransform.gameObject.SetActive (true);
 				repairTransform.gameObject.SetActive (false);

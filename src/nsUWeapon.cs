@@ -184,7 +184,7 @@ namespace GALVETIX
             firingRate = 1.0f + deltaFiringRate * (int)(level * 0.2f + 0.4f);
 
             // mat comes from Awake, so texture updates need Awake to have run.
-            if (true == _updateTexture) { mat.mainTexture = iTex.GetWeaponTex(level); }
+            if (_updateTexture) { mat.mainTexture = iTex.GetWeaponTex(level); }
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace GALVETIX
             // calls.
             CalculAtk();
 
-            if(true == _active)
+            if(_active)
             {
                 // A left shift by 1 doubles the attack, for example 17 becomes 34.
                 atk = atk << 1;
@@ -286,7 +286,7 @@ namespace GALVETIX
                 multipleShotCount = 0;
             }
 
-            if(true == _active)
+            if(_active)
             {
                 multipleShotCount++;
             }
@@ -294,7 +294,7 @@ namespace GALVETIX
 
         public void UpdateTextureHell(bool _destroyed)
         {
-            if (true == _destroyed)
+            if (_destroyed)
             {
                 mat.mainTexture = iTex.NullTex;
             }
@@ -307,7 +307,7 @@ namespace GALVETIX
         public bool CanRankUp()
         {
             // Ranking up stops once the top rank's cutline reaches the level cap.
-            if (true == weaponRankLevelCutline[kRank.e].Equals(kInt.maxWeaponLv))
+            if (weaponRankLevelCutline[kRank.e].Equals(kInt.maxWeaponLv))
             {
                 return false;
             }

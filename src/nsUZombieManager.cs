@@ -268,7 +268,7 @@ namespace GALVETIX
 		/// </summary>
 		bool AttackBoss(int _atk, int _group)
 		{
-			if (createdBoss.Equals( false ) || boss.CurrentAction.Equals( nsUZombie.kAction.Attack ).Equals( false ))
+			if (createdBoss.Equals( false ) || !boss.CurrentAction.Equals( nsUZombie.kAction.Attack ))
 				return false;
 			if (boss.DamageProcess( _atk ))
 			{

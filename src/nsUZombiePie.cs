@@ -179,7 +179,7 @@ namespace GALVETIX
 		{
 			if (myGroup.Equals( nsUZombie.kPieGroup.none ))
 			{
-				return Vector2.zero;
+				return Vector3.zero;
 			}
 			else
 			{
@@ -307,7 +307,7 @@ namespace GALVETIX
 				}
 				// Every tenth level can raise the active count, and the wall is topped up two
 				// zombies at a time.
-				if (object.Equals( weapon.Lv % 10, 0 ))
+				if ((weapon.Lv % 10).Equals( 0 ))
 				{
 					UpdateActiveZombieCount();
 					if (zombieList.Count < activeZombieCount)
@@ -479,7 +479,6 @@ namespace GALVETIX
 		IEnumerator HellModeEnd() // 수호벽 파괴 후 페이드 아웃을 시작할 때의 좀비 1차 처분 액션
 		{
 			int loop = 0;
-			loop = 0;
 			while (loop < zombieList.Count)
 			{
 				zombieList[loop].UpdateAction( nsUZombie.kAction.None, true );
@@ -495,7 +494,6 @@ namespace GALVETIX
 				loop++;
 			}
 			hellMode = false;
-			yield break;
 		}
 		public bool RepairHp()
 		{
