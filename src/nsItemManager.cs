@@ -764,8 +764,8 @@ namespace GALVETIX
 		public void ExchangeJewelToGold(int _shopIdx)
 		{
 			jewelCount -= kPrice.shop[_shopIdx];
-			// Shop indices are shifted by currectionExchangeIdx to index the exchange table.
-			goldCount += kShop.exchangeGold[_shopIdx - kShop.currectionExchangeIdx];
+			// Shop indices are shifted by correctionExchangeIdx to index the exchange table.
+			goldCount += kShop.exchangeGold[_shopIdx - kShop.correctionExchangeIdx];
 
 			displayCount(kInfoBar.jewel, jewelCount);
 			displayCount(kInfoBar.gold, goldCount);

@@ -209,7 +209,7 @@ namespace GALVETIX
         /// Ordered like kRank a to e, with 1 for none at index 5; priceRatio follows the same
         /// order.
         /// </summary>
-        public static readonly float[] weaponeRank =
+        public static readonly float[] weaponRank =
             new float[]{ 1.4f, 1.8f, 2.2f, 2.6f, 3f, 1f };
     }
     public struct kShader
@@ -350,7 +350,7 @@ namespace GALVETIX
         /// exchangeGold is indexed by shop index minus 11. exchange_10 (12) gives index 1, which is
         /// 75000000, matching content_Exchange.
         /// </summary>
-        public static readonly int currectionExchangeIdx = 11;
+        public static readonly int correctionExchangeIdx = 11;
         public static readonly int length = 14;
         public static readonly int[] exchangeGold = new int[]
         {
@@ -457,7 +457,7 @@ namespace GALVETIX
         /// Shown level, then the rank letter: "100E".
         /// </summary>
         public static readonly string unitMenuLv = "{0}{1}";
-        public static readonly string collecton = "{0}";
+        public static readonly string collection = "{0}";
         public static readonly string[] wallEffectComplete = new string[8]
         {
             "'무기 공격력 강화' 부적을 붙였습니다.\n남은 시간: {0}시간 {1}분 {2}초",

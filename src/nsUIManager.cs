@@ -896,7 +896,7 @@ namespace GALVETIX
             // other counters print the raw number.
             if(_target.Equals(kInfoBar.collection))
             {
-                combineText.AppendFormat(kStringFormat.collecton, _count);
+                combineText.AppendFormat(kStringFormat.collection, _count);
                 collectionPopup.RankSelect(-1);
             }
             else
@@ -1231,10 +1231,10 @@ namespace GALVETIX
             }
             else
             {
-                // Exchange indices are shifted by currectionExchangeIdx to index the gold table;
+                // Exchange indices are shifted by correctionExchangeIdx to index the gold table;
                 // like the jewel case, the old balance is the current one minus what was just
                 // added.
-                int iAdd = kShop.exchangeGold[_shopIdx - kShop.currectionExchangeIdx];
+                int iAdd = kShop.exchangeGold[_shopIdx - kShop.correctionExchangeIdx];
 
                 combineText.AppendFormat(kStringFormat.exchangeComplete, 
                     kPrice.shop[_shopIdx], iItem.GoldCount-iAdd, iItem.GoldCount, iAdd);
@@ -1396,7 +1396,7 @@ namespace GALVETIX
             }
 
             iMsg.ShowMsg(kMsgBox.applyCancel, kMsgBox.title_BuyCheck, 
-                kMsgBox.content_Exchange[_itemIdx - kShop.currectionExchangeIdx], _itemIdx, ExchangeSuccess);
+                kMsgBox.content_Exchange[_itemIdx - kShop.correctionExchangeIdx], _itemIdx, ExchangeSuccess);
         }
 
         void ExchangeSuccess(int _itemIdx)

@@ -20,10 +20,10 @@ namespace GALVETIX
         public float ReloadTime { get { return reloadTime; } }
         public float Range { get { return range; } }
         /// <summary>
-        /// Indexed by the current rank, so kFloatArr.weaponeRank needs one entry for every kRank
+        /// Indexed by the current rank, so kFloatArr.weaponRank needs one entry for every kRank
         /// value, none included.
         /// </summary>
-        public float HpRatio { get { return kFloatArr.weaponeRank[weaponRank]; } }
+        public float HpRatio { get { return kFloatArr.weaponRank[weaponRank]; } }
         public int[] WeaponRankLevelCutline { get { return weaponRankLevelCutline; } }
 
         /// <summary>
