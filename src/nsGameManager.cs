@@ -28,21 +28,21 @@ namespace GALVETIX
         {
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-            iSound = nsMonoSingleton<nsSound>.Instance;
-            iUI = nsMonoSingleton<nsUIManager>.Instance;
-            iXml = nsSingleton<nsSaveLoad>.Instance;
-            iMain = nsMonoSingleton<nsMain>.Instance;
+            iSound = nsSound.Instance;
+            iUI = nsUIManager.Instance;
+            iXml = nsSaveLoad.Instance;
+            iMain = nsMain.Instance;
 
             iSound.AddSource(0, 1.0f);
             iSound.InitSource(nsKAudioSourceIdx.bgm, nsKAudioType.bgm);
             iSound.LoadAllAudioClipForFolder("Audio");
             // Must run before the managers' Init calls, which all read data.
             LoadData();
-            nsMonoSingleton<nsUZombieManager>.Instance.UpdateHellScore = new VoidParameterLong1(nsMonoSingleton<nsItemManager>.Instance.UpdateHellScore);
-            nsMonoSingleton<nsItemManager>.Instance.SaveData = new VoidNoParameter(SaveData);
-            nsMonoSingleton<nsItemManager>.Instance.Init(goldCanvas, data);
-            nsMonoSingleton<nsUZombieManager>.Instance.Init(data);
-            nsMonoSingleton<nsUBikiniManager>.Instance.Init(data);
+            nsUZombieManager.Instance.UpdateHellScore = new VoidParameterLong1(nsItemManager.Instance.UpdateHellScore);
+            nsItemManager.Instance.SaveData = new VoidNoParameter(SaveData);
+            nsItemManager.Instance.Init(goldCanvas, data);
+            nsUZombieManager.Instance.Init(data);
+            nsUBikiniManager.Instance.Init(data);
             iUI.SaveData = new VoidNoParameter(SaveData);
             iUI.InitUI(uiCanvas, backgrounds, data);            
             StartCoroutine(SoundCoroutine());
@@ -50,7 +50,7 @@ namespace GALVETIX
 
         private void Start()
         {
-            nsMonoSingleton<nsGoogleServices>.Instance.LoginWithLeaderBoard(false, false);
+            nsGoogleServices.Instance.LoginWithLeaderBoard(false, false);
         }
 
         IEnumerator SoundCoroutine()
@@ -64,8 +64,8 @@ namespace GALVETIX
 
         void SaveData()
         {
-            nsMonoSingleton<nsItemManager>.Instance.UpdateSaveData(ref data);
-            nsMonoSingleton<nsUZombieManager>.Instance.UpdateSaveData(ref data);
+            nsItemManager.Instance.UpdateSaveData(ref data);
+            nsUZombieManager.Instance.UpdateSaveData(ref data);
             iUI.UpdateSaveData(ref data);
             // Managers write their state into data before it is serialised.
             iXml.Save(kSave.path_Ver001, data, typeof(nsSNewData), true);
@@ -113,7 +113,7 @@ namespace GALVETIX
             data.killCount = defaultValue;
             // Arrays are sized from the loaded collection sprites, so nsTextureManager must have
             // run Awake before this.
-            data.collectionRankCounts = new long[nsMonoSingleton<nsTextureManager>.Instance.CollectionRankCount];
+            data.collectionRankCounts = new long[nsTextureManager.Instance.CollectionRankCount];
             data.collected = new bool[data.collectionRankCounts.Length][];
             data.completeAchievements = new bool[data.collectionRankCounts.Length];
             data.droneType = kDrone.none;
@@ -125,7 +125,7 @@ namespace GALVETIX
             data.weaponRankLevelCutline = new int[defaultValue][];
             for (idx = 0; idx < data.collected.Length; ++idx)
             {
-                data.collected[idx] = new bool[nsMonoSingleton<nsTextureManager>.Instance.CollectionCountForRank(idx)];
+                data.collected[idx] = new bool[nsTextureManager.Instance.CollectionCountForRank(idx)];
                 data.completeAchievements[idx] = false;
             }
 

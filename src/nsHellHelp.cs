@@ -48,8 +48,8 @@ namespace GALVETIX {
 
 		public void Init(VoidNoParameter _buyRepairKit, VoidNoParameter _enterHell, VoidNoParameter _showHellGate) {
 			/// init Component
-			iTex = nsMonoSingleton<nsTextureManager>.Instance;
-			iSound = nsMonoSingleton<nsSound>.Instance;
+			iTex = nsTextureManager.Instance;
+			iSound = nsSound.Instance;
 			combineText = new StringBuilder();
 
 			popupGo = gameObject;

@@ -52,8 +52,8 @@ namespace GALVETIX {
 
 		private void Awake() {
 			/// init Component
-			iTex = nsMonoSingleton<nsTextureManager>.Instance;
-			iSound = nsMonoSingleton<nsSound>.Instance;
+			iTex = nsTextureManager.Instance;
+			iSound = nsSound.Instance;
 
 			msgBox = new GameObject[kMsgBox.length];
 			title = new Text[kMsgBox.length];
@@ -62,7 +62,7 @@ namespace GALVETIX {
 		}
 
 		public void Init(GameObject _uiCanvas) {
-			nsUtility iUtil = nsMonoSingleton<nsUtility>.Instance;
+			nsUtility iUtil = nsUtility.Instance;
 			
 			
 			// cannot select field, MsgCollection, MsgHellScore

@@ -21,7 +21,7 @@ namespace GALVETIX{
 		private nsSound(){ }
 
 		void Awake(){
-			iResources = nsSingleton<nsResources>.Instance;
+			iResources = nsResources.Instance;
 			clips = new List<AudioClip>();
 			source = new List<AudioSource>();
 		}

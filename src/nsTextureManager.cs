@@ -40,7 +40,7 @@ namespace GALVETIX
 
         private void Awake()
         {
-            nullTex = nsSingleton<nsResources>.Instance.LoadObject("Textures/null") as Texture;
+            nullTex = nsResources.Instance.LoadObject("Textures/null") as Texture;
             // 32x32 placeholder sprite built from the null texture, returned for out-of-range
             // requests.
             nullSprite = Sprite.Create((Texture2D)nullTex, new Rect(0.0f, 0.0f, 32.0f, 32.0f), new Vector2(0.5f, 0.5f));

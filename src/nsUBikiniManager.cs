@@ -13,7 +13,7 @@ namespace GALVETIX
 
         public void Init(nsSNewData _data)
         {
-            mr = base.GetComponent<MeshRenderer>();
+            mr = GetComponent<MeshRenderer>();
             if (mr != null)
             {
                 // Random.Range with ints excludes the upper bound, so the last material is never

@@ -31,7 +31,7 @@ namespace GALVETIX
 		{
 			if(achivementCamera == null)
 			{
-				yield return nsMonoSingleton<nsMain>.Instance.OnlyNull();
+				yield return nsMain.Instance.OnlyNull();
 			}
 
 			isDrag = true;
@@ -62,7 +62,7 @@ namespace GALVETIX
 
 				beforeMousePosition = currentMousePosition;
 
-				yield return nsMonoSingleton<nsMain>.Instance.OnlyNull();
+				yield return nsMain.Instance.OnlyNull();
 			}
 
 			//라인제한.. -10485

@@ -41,7 +41,7 @@ namespace GALVETIX
                 Vector3 currentPosition = Camera.main.ScreenToWorldPoint(currentScreenSpace) + offset;
                 transform.position = currentPosition;
 
-                yield return nsMonoSingleton<nsMain>.Instance.OnlyNull();
+                yield return nsMain.Instance.OnlyNull();
             }
 
             isDrag = false;

@@ -44,13 +44,13 @@ namespace GALVETIX
         public void Init(int _idx)
         {
             // Resolved lazily on the first Init so later items reuse the cached reference.
-            if (Equals(iTex, null)) { iTex = nsMonoSingleton<nsTextureManager>.Instance; }
+            if (Equals(iTex, null)) { iTex = nsTextureManager.Instance; }
 
             idx = _idx;
-            go = base.gameObject;
-            itemTransform = base.GetComponent<RectTransform>();
-            img = base.GetComponent<Image>();
-            clickButton = base.GetComponent<nsUClickButton>();
+            go = gameObject;
+            itemTransform = GetComponent<RectTransform>();
+            img = GetComponent<Image>();
+            clickButton = GetComponent<nsUClickButton>();
             // Tapping the item calls AddFly, which hands it to the shared addFly callback.
             clickButton.Enter = true;
             clickButton.enterCallBack = new VoidNoParameter(AddFly);

@@ -37,16 +37,16 @@ namespace GALVETIX
 
         private void Awake()
         {
-            iMain = nsMonoSingleton<nsMain>.Instance;
-            iTex = nsMonoSingleton<nsTextureManager>.Instance;
-            iMsg = nsMonoSingleton<nsMsgManager>.Instance;
+            iMain = nsMain.Instance;
+            iTex = nsTextureManager.Instance;
+            iMsg = nsMsgManager.Instance;
 
-            droneGo = base.gameObject;
-            droneTransform = base.GetComponent<RectTransform>();
-            mf = base.GetComponentInChildren<MeshFilter>();
+            droneGo = gameObject;
+            droneTransform = GetComponent<RectTransform>();
+            mf = GetComponentInChildren<MeshFilter>();
             // Starts on the first of the four atlas frames.
             mf.mesh.uv = sUVs.uvFrame[0];
-            mat = base.GetComponentInChildren<MeshRenderer>().material;
+            mat = GetComponentInChildren<MeshRenderer>().material;
             timeDisplay = droneTransform.GetChild(1).GetComponentInChildren<Text>();
             targetList = new List<nsUFlyingItem>();
 
@@ -216,7 +216,7 @@ namespace GALVETIX
             }
             combineText.Remove(0, combineText.Length);
             combineText.AppendFormat(kStringFormat.notice, kDrone.name[droneType]);
-            nsMonoSingleton<nsSound>.Instance.SfxPlayOneShot(kAudioClip.SFX_Weapon_WallDown);
+            nsSound.Instance.SfxPlayOneShot(kAudioClip.SFX_Weapon_WallDown);
             iMsg.ShowMsg(kMsgBox.apply, kMsgBox.title_Notice, combineText.ToString());
             ActiveDrone(false, kDrone.none);
         }

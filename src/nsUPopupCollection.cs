@@ -43,9 +43,9 @@ namespace GALVETIX
 
         void Awake()
         {
-            iTex = nsMonoSingleton<nsTextureManager>.Instance;
-            iMsg = nsMonoSingleton<nsMsgManager>.Instance;
-            iSound = nsMonoSingleton<nsSound>.Instance;
+            iTex = nsTextureManager.Instance;
+            iMsg = nsMsgManager.Instance;
+            iSound = nsSound.Instance;
 
             rectTransform = transform.GetChild(1).GetChild(0).GetComponent<RectTransform>();
         }

@@ -24,7 +24,7 @@ namespace GALVETIX
 
         void Awake()
         {
-            iSound = nsMonoSingleton<nsSound>.Instance;
+            iSound = nsSound.Instance;
             rectTf = transform.GetChild(1).GetChild(0).GetComponent<RectTransform>();
         }
         /* 처음 소환되며 상점에 필요한 이미지들을 불러와서 상품배너 생성

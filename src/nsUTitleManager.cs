@@ -22,8 +22,8 @@ namespace GALVETIX
         // Use this for initialization
         void Awake()
         {
-            iMain = nsMonoSingleton<nsMain>.Instance;            
-            image = base.GetComponent<Image>();
+            iMain = nsMain.Instance;            
+            image = GetComponent<Image>();
             StartCoroutine(TitleCoroutine());
         }
 

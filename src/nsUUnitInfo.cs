@@ -44,7 +44,7 @@ namespace GALVETIX
         void Awake()
         {
             // The texture manager is static and fetched only once for all instances.
-            if (object.Equals(null, iTex)) { iTex = nsMonoSingleton<nsTextureManager>.Instance; }
+            if (object.Equals(null, iTex)) { iTex = nsTextureManager.Instance; }
 
             Transform tf = this.transform;
             backImg = this.GetComponent<Image>();
@@ -122,7 +122,7 @@ namespace GALVETIX
 
         IEnumerator TimeCheck()
         {
-            nsMain iMain = nsMonoSingleton<nsMain>.Instance;
+            nsMain iMain = nsMain.Instance;
             while (remainTime > 0)
             {
                 // hellMode is static, so it pauses the countdown of every instance at once; no

@@ -18,7 +18,7 @@ namespace GALVETIX
         void Awake()
         {
             // Cached once here; every prefab and font load goes through this reference.
-            iResources = nsSingleton<nsResources>.Instance;
+            iResources = nsResources.Instance;
         }
 
         #region GameObject

@@ -201,7 +201,7 @@ namespace GALVETIX.Tests
 				Directory.CreateDirectory( Path.Combine( scratch, "Data" ) );
 				Application.persistentDataPath = scratch;
 				Application.platform = RuntimePlatform.Android;
-				iXml = nsSingleton<nsSaveLoad>.Instance;
+				iXml = nsSaveLoad.Instance;
 				Application.persistentDataPath = previous;
 				Application.platform = platform;
 			}
