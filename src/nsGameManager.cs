@@ -38,12 +38,12 @@ namespace GALVETIX
             iSound.LoadAllAudioClipForFolder("Audio");
             // Must run before the managers' Init calls, which all read data.
             LoadData();
-            nsUZombieManager.Instance.UpdateHellScore = new VoidParameterLong1(nsItemManager.Instance.UpdateHellScore);
-            nsItemManager.Instance.SaveData = new VoidNoParameter(SaveData);
+            nsUZombieManager.Instance.UpdateHellScore = nsItemManager.Instance.UpdateHellScore;
+            nsItemManager.Instance.SaveData = SaveData;
             nsItemManager.Instance.Init(goldCanvas, data);
             nsUZombieManager.Instance.Init(data);
             nsUBikiniManager.Instance.Init(data);
-            iUI.SaveData = new VoidNoParameter(SaveData);
+            iUI.SaveData = SaveData;
             iUI.InitUI(uiCanvas, backgrounds, data);            
             StartCoroutine(SoundCoroutine());
         }

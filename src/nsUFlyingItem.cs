@@ -53,7 +53,7 @@ namespace GALVETIX
             clickButton = GetComponent<nsUClickButton>();
             // Tapping the item calls AddFly, which hands it to the shared addFly callback.
             clickButton.Enter = true;
-            clickButton.enterCallBack = new VoidNoParameter(AddFly);
+            clickButton.enterCallBack = AddFly;
             if (Equals(null, outlineMat)) { outlineMat = Resources.Load<Material>("Textures/Item/DropItem_Material"); }
             if (Equals(null, normalMat)) { normalMat = Resources.Load<Material>("Textures/Item/Item_Material"); }
 
