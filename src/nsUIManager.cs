@@ -1429,17 +1429,17 @@ namespace GALVETIX
         {
             iItem.RemoveHellDropItem();
 
-            long iTemp = iItem.HellKillCount;
+            long iHellKillCount = iItem.HellKillCount;
 
             // Rank is one step per 50 hell kills counting from 1: kills 1–50 give 0, 51–100 give
             // 1, 150 gives 2. Zero kills give -1/50, which is 0 under integer division, so the
             // clamp below only matters for negative counts.
-            long iHellRank = (iTemp-1) / 50;
+            long iHellRank = (iHellKillCount-1) / 50;
 
             if(iHellRank < 0)
                 iHellRank = 0;
 
-            iMsg.ShowHellScore(iItem.HellScore, iTemp, iHellRank, iItem.RepairKitCount, iZombie.AfterShowHellScoreMsg);
+            iMsg.ShowHellScore(iItem.HellScore, iHellKillCount, iHellRank, iItem.RepairKitCount, iZombie.AfterShowHellScoreMsg);
 
             // The hell drone in the shop unlocks the first time a hell run ends and stays
             // unlocked; the flag is saved through UpdateSaveData.
